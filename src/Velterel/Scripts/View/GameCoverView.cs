@@ -1,0 +1,34 @@
+using Velterel.Controller;
+using Velterel.Service;
+using Velterel.View.Utils;
+using UnityEngine;
+
+namespace Velterel.View
+{
+  public class GameCoverView : FadingEventViewWithLoader
+  {
+    [SerializeField] private Transform _transformLogo;
+
+    protected override void Start()
+    {
+      base.Start();
+      SoundService.PlayLocalizedSound("GameName");
+    }
+
+    protected override void SetLoadingParams()
+    {
+      _loadingParams.backgorundColor = Constants.Colors.GameCoverBackgorundColor;
+      _loadingParams.loaderColor = Constants.Colors.GameCoverLoaderColor;
+      _loadingParams.duration = 3.0f;
+      _loadingParams.delay = 1.5f;
+      _loadingParams.finishOnTap = true;
+    }
+
+    protected override void LoadingFinishedHandler()
+    {
+      SoundService.PlaySound("Common/ui_boing", SoundService.SoundType.SFX, -1, false);
+      TweensUtil.DoBumpV2(_transformLogo, () => dispatcher.Dispatch(ScreensEvent.WantOpenHome,
+        new ScreensEventPayloads.OpenHome(false)), 1.0f, 0.0f);
+    }
+  }
+}
