@@ -42,5 +42,7 @@ namespace Velterel.Constants
         public static readonly string[] InternetCheckLinks = { @"http://google.com", @"http://www.apple.com"};
 
         public static string AD_MOB_ID = "YOUR_ADMOB_AD_UNIT_ID";
+
+        public static string ContentServerUrl = "http://127.0.0.1:8123/";
     }
 }

@@ -1,6 +1,6 @@
 using Velterel.Constants;
 using Velterel.Controller;
-using Velterel.Controller.ScreensEventPayloads;
+using static Velterel.Controller.ScreensEventPayloads;
 using Velterel.Model;
 using Velterel.Service;
 using Velterel.View.OfferItems;

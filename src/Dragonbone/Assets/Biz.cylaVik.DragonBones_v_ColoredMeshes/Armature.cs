@@ -175,7 +175,7 @@ namespace Biz.cylaVik.DragonBones_v_ColoredMeshes
 			var upHigherPoint   = Display.UnityTransform.worldToLocalMatrix.MultiplyPoint(_worldBounds.max);
 
 			_localBounds = new Bounds();
-			_localBounds.SetMinMax(min, max);
+			_localBounds.SetMinMax(bottomLeftPoint, upHigherPoint);
 		}
 
 		public Bone GetBone(string boneName)

@@ -56,6 +56,10 @@ namespace Velterel.View.Popups
 
 		public void OnNumberPressed(Toggle toggle)
 		{
+			if (!toggle.isOn)
+			{
+				return;
+			}
 			int number = int.Parse(toggle.name);
 			if (number == _requiredNumbersList [0]) 
 			{

@@ -3,7 +3,7 @@ using UnityEngine;
 using Velterel.Controller;
 using Velterel.Service;
 using Velterel.Constants;
-using Velterel.Controller.ScreensEventPayloads;
+using static Velterel.Controller.ScreensEventPayloads;
 using Velterel.View.LettersSubviews;
 
 namespace Velterel.View

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using Velterel.Controller;
-using Velterel.Controller.ScreensEventPayloads;
+using static Velterel.Controller.ScreensEventPayloads;
 using Velterel.Constants;
 using Velterel.Service;
 using Velterel.Management;

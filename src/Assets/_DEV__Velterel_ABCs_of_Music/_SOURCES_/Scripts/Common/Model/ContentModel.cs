@@ -257,7 +257,7 @@ namespace Velterel.Model
 
 		private void LoadVideoVersions()
 		{
-            for (int i = (int) LocalizationLanguage.English; i <= (int) LocalizationLanguage.Arabic; ++i)
+            for (int i = (int) LocalizationLanguage.English_US; i <= (int) LocalizationLanguage.SpanishLatam; ++i)
             {
             	string key = LocalizationModel.GetLanguageCode((LocalizationLanguage)i);
 				
@@ -314,7 +314,7 @@ namespace Velterel.Model
 		
 		private void SaveVideoVersions()
 		{
-            for (int i = (int) LocalizationLanguage.English; i <= (int) LocalizationLanguage.Arabic; ++i)
+            for (int i = (int) LocalizationLanguage.English_US; i <= (int) LocalizationLanguage.SpanishLatam; ++i)
             {
             	string key = LocalizationModel.GetLanguageCode((LocalizationLanguage)i);
 				

@@ -1,0 +1,6 @@
+namespace Velterel.Service {
+	public interface IPopupNotificationsService {
+		void Init();
+		void RemoveUrlFromCycle(string url);
+	}
+}

@@ -1,0 +1,7 @@
+namespace Velterel.Controller
+{
+	public enum ContentEvent
+	{
+		ApplicationResumed
+	}
+}

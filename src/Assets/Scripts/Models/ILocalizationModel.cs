@@ -1,0 +1,8 @@
+namespace Velterel.Model
+{
+	public interface ILocalizationModel
+	{
+		void Init ();
+		void Save ();
+	}
+}

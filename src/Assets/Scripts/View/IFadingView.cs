@@ -1,0 +1,8 @@
+namespace Velterel.View
+{
+	public interface IFadingView
+	{
+		void FadeIn(float duration, float delay);
+		void FadeOutAndDestroy(float duration, float delay);
+	}
+}

@@ -1,0 +1,9 @@
+namespace Velterel.View
+{
+	public enum PopupType
+	{
+		ParentalGate,
+		AboutUs,
+		CrossAppOffer
+	}
+}

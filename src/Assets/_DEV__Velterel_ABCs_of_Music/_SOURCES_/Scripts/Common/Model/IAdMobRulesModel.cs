@@ -1,0 +1,9 @@
+namespace Velterel.Model
+{
+	public interface IAdMobRulesModel
+	{
+		void Init();
+		void IncrementOpenSong();
+		void IncrementOpenPiano();
+	}
+}

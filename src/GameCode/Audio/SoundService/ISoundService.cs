@@ -1,0 +1,5 @@
+namespace Velterel.Service {
+	public interface ISoundService {
+		void Init();
+	}
+}

@@ -1,0 +1,72 @@
+// Stand-in for Google Mobile Ads (GoogleMobileAds.Api): a plain interstitial that loads on a later frame and prints when shown.
+using System;
+using UnityEngine;
+
+namespace GoogleMobileAds.Api
+{
+    public class AdRequest
+    {
+        public class Builder
+        {
+            public AdRequest Build()
+            {
+                return new AdRequest();
+            }
+        }
+    }
+
+    public class AdFailedToLoadEventArgs : EventArgs
+    {
+        public string Message { get; internal set; }
+    }
+
+    public class InterstitialAd
+    {
+        private readonly string _adUnitId;
+
+        public InterstitialAd(string adUnitId)
+        {
+            _adUnitId = adUnitId;
+        }
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+
+        public void LoadAd(AdRequest request)
+        {
+            GameObject loader = new GameObject("[ads]");
+            UnityEngine.Object.DontDestroyOnLoad(loader);
+            loader.AddComponent<AdLoader>().ad = this;
+        }
+
+        public void Show()
+        {
+            Console.WriteLine("[ads] show interstitial");
+        }
+
+        internal void FinishLoading()
+        {
+            if (string.IsNullOrEmpty(_adUnitId))
+            {
+                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No ad unit id" });
+            }
+            else
+            {
+                OnAdLoaded?.Invoke(this, EventArgs.Empty);
+            }
+        }
+    }
+
+    // Finishes the load on its first Update, a later frame than LoadAd, then removes itself.
+    internal class AdLoader : MonoBehaviour
+    {
+        internal InterstitialAd ad;
+
+        private void Update()
+        {
+            ad.FinishLoading();
+            Destroy(gameObject);
+        }
+    }
+}

@@ -1,0 +1,31 @@
+// Stand-in for Unity's UnityEngine.EventSystems pointer events: sent by UnityEngine.Player's taps.
+namespace UnityEngine.EventSystems
+{
+    public class PointerEventData
+    {
+        internal PointerEventData()
+        {
+        }
+
+        public Vector2 delta { get; internal set; }
+    }
+
+    public interface IEventSystemHandler
+    {
+    }
+
+    public interface IPointerDownHandler : IEventSystemHandler
+    {
+        void OnPointerDown(PointerEventData eventData);
+    }
+
+    public interface IPointerClickHandler : IEventSystemHandler
+    {
+        void OnPointerClick(PointerEventData eventData);
+    }
+
+    public interface IDragHandler : IEventSystemHandler
+    {
+        void OnDrag(PointerEventData eventData);
+    }
+}
