@@ -14,22 +14,17 @@ namespace AbcSong
     {
         public static void Main(string[] args)
         {
-            string root = FindProjectRoot();
             string dataPath = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("ABC_DATA");
             if (string.IsNullOrEmpty(dataPath))
             {
-                dataPath = Path.Combine(root, "data");
+                dataPath = Path.Combine(FindProjectRoot(), "data");
             }
             string server = Environment.GetEnvironmentVariable("ABC_CONTENT_SERVER");
             if (!string.IsNullOrEmpty(server))
             {
                 Config.ContentServerUrl = server;
             }
-
-            UnityEngine.Player.Reset(dataPath, Path.Combine(root, "src/Assets/Resources"), Path.Combine(root, "src/Assets/StreamingAssets"));
-            UnityEngine.Player.RegisterScene(0, BuildSplashScene);
-            UnityEngine.Player.RegisterScene(1, BuildMainScene);
-            SceneManager.LoadScene(0);
+            Start(dataPath);
 
             string line;
             while ((line = Console.ReadLine()) != null)
@@ -66,6 +61,15 @@ namespace AbcSong
                         break;
                 }
             }
+        }
+
+        public static void Start(string dataPath)
+        {
+            string root = FindProjectRoot();
+            UnityEngine.Player.Reset(dataPath, Path.Combine(root, "src/Assets/Resources"), Path.Combine(root, "src/Assets/StreamingAssets"));
+            UnityEngine.Player.RegisterScene(0, BuildSplashScene);
+            UnityEngine.Player.RegisterScene(1, BuildMainScene);
+            SceneManager.LoadScene(0);
         }
 
         private static void BuildSplashScene()

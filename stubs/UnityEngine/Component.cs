@@ -58,9 +58,6 @@ namespace UnityEngine
 
         public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
 
-        public void Invoke(string methodName, float time)
-        {
-            Engine.invokes.Add(new Engine.Invocation { target = this, method = methodName, due = Time.time + time });
-        }
+        public void Invoke(string methodName, float time) { Engine.invokes.Add((this, methodName, Time.time + time)); }
     }
 }

@@ -8,17 +8,10 @@ namespace UnityEngine
 {
     internal static class Engine
     {
-        internal struct Invocation
-        {
-            public MonoBehaviour target;
-            public string method;
-            public float due;
-        }
-
         internal static readonly List<Transform> roots = new List<Transform>();
         internal static readonly List<Behaviour> behaviours = new List<Behaviour>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal static readonly List<Invocation> invokes = new List<Invocation>();
+        internal static readonly List<(MonoBehaviour target, string method, float due)> invokes = new List<(MonoBehaviour, string, float)>();
         static readonly List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         internal static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
@@ -43,17 +36,9 @@ namespace UnityEngine
             MethodInfo found;
             if (!methods.TryGetValue(key, out found))
             {
-                for (var t = type; found == null && t != null && t != typeof(Behaviour); t = t.BaseType)
-                {
-                    foreach (var m in t.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                    {
-                        if (m.Name == name && m.GetParameters().Length == args)
-                        {
-                            found = m;
-                            break;
-                        }
-                    }
-                }
+                const BindingFlags Flags = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+                for (var t = type; found == null && t != typeof(Behaviour); t = t.BaseType)
+                    found = Array.Find(t.GetMethods(Flags), m => m.Name == name && m.GetParameters().Length == args);
                 methods[key] = found;
             }
             return found;
@@ -62,20 +47,15 @@ namespace UnityEngine
         internal static void Call(Behaviour b, string name, params object[] args)
         {
             var m = Find(b.GetType(), name, args.Length);
-            if (m == null)
-                return;
-            object result = null;
             try
             {
-                result = m.Invoke(b, args);
+                if (m != null)
+                    m.Invoke(b, args);
             }
             catch (TargetInvocationException e)
             {
                 Debug.LogException(e.InnerException);
             }
-            var routine = result as IEnumerator;
-            if (routine != null && b is MonoBehaviour)
-                StartCoroutine((MonoBehaviour)b, routine);
         }
 
         internal static void Added(Component c)

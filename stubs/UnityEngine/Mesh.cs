@@ -12,7 +12,7 @@ namespace UnityEngine
 
         internal MeshFilter Owner;
 
-        public Bounds bounds { get; set; }
+        public Bounds bounds { get; private set; }
 
         public Vector3[] vertices
         {
@@ -39,7 +39,6 @@ namespace UnityEngine
         public Color32[] colors32
         {
             get { return Array.ConvertAll(_colors, c => (Color32)c); }
-            set { _colors = value == null ? new Color[0] : Array.ConvertAll(value, c => (Color)c); }
         }
 
         public Vector2[] uv
@@ -57,7 +56,7 @@ namespace UnityEngine
             bounds = new Bounds();
         }
 
-        public void RecalculateBounds()
+        void RecalculateBounds()
         {
             if (_vertices.Length == 0)
             {

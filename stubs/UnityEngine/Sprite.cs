@@ -1,13 +1,11 @@
-// Stand-in for Unity's UnityEngine.Sprite: plain headless replacement.
+// Stand-in for Unity's UnityEngine.Sprite: plain headless replacement (nothing is drawn).
 namespace UnityEngine
 {
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, name = texture == null ? "" : texture.name };
+            return new Sprite { name = texture == null ? "" : texture.name };
         }
     }
 }

@@ -11,8 +11,7 @@ namespace UnityEngine
     public sealed class WWW
     {
         static readonly HttpClient client = new HttpClient();
-        internal static readonly List<WWW> running = new List<WWW>();
-        readonly Task _task;
+        static readonly List<Task> running = new List<Task>();
         byte[] _bytes = new byte[0];
         volatile float _progress;
         volatile bool _done;
@@ -33,11 +32,7 @@ namespace UnityEngine
                 _done = true;
                 return;
             }
-            _task = Task.Run(() => Download(url));
-            lock (running)
-            {
-                running.Add(this);
-            }
+            running.Add(Task.Run(() => Download(url)));
         }
 
         async Task Download(string url)
@@ -79,14 +74,9 @@ namespace UnityEngine
         // Lets a running download use up to one frame of real time.
         internal static void WaitFrame()
         {
-            WWW[] all;
-            lock (running)
-            {
-                running.RemoveAll(w => w._done);
-                all = running.ToArray();
-            }
-            if (all.Length > 0)
-                Task.WaitAll(Array.ConvertAll(all, w => w._task), TimeSpan.FromSeconds(Time.FrameTime));
+            running.RemoveAll(t => t.IsCompleted);
+            if (running.Count > 0)
+                Task.WaitAll(running.ToArray(), TimeSpan.FromSeconds(Time.FrameTime));
         }
 
         public bool isDone { get { return _done; } }

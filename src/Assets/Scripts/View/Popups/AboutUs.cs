@@ -1,4 +1,5 @@
 using System;
+using Velterel.View.Utils;
 using UnityEngine;
 
 namespace Velterel.View.Popups
@@ -6,15 +7,21 @@ namespace Velterel.View.Popups
 	public class AboutUs : MonoBehaviour, IPopup
 	{
 		private Action<object> _onFinish;
+		private CanvasGroup _canvasGroup;
 
 		void IPopup.Show(Transform gamePopupsRoot, Action<object> OnFinish, object extraData)
 		{
 			_onFinish = OnFinish;
+			_canvasGroup = GetComponent<CanvasGroup>();
+			FadingUtil.FadeIn(_canvasGroup, this, 0.5f);
 		}
 
 		public void OnClose()
 		{
-			_onFinish(null);
+			if(_canvasGroup.interactable)
+			{
+				_onFinish(null);
+			}
 		}
 
 		public void HandleAndroidBackButtonPressed()

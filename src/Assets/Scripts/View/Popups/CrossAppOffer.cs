@@ -2,6 +2,7 @@ using System;
 using Velterel.Model;
 using Velterel.Service;
 using Velterel.View.OfferItems;
+using Velterel.View.Utils;
 using UnityEngine;
 
 namespace Velterel.View.Popups
@@ -12,12 +13,15 @@ namespace Velterel.View.Popups
 		[SerializeField] private GameObject _facebook;
 
 		private Action<object> _onFinish;
+		private CanvasGroup _canvasGroup;
 		private Offer _offer;
 
 		void IPopup.Show(Transform gamePopupsRoot, Action<object> OnFinish, object extraData)
 		{
 			_onFinish = OnFinish;
 			_offer = extraData as Offer;
+			_canvasGroup = GetComponent<CanvasGroup>();
+			FadingUtil.FadeIn(_canvasGroup, this, 0.5f);
 
 			_offerItem.gameObject.SetActive(_offer != null);
 			_facebook.SetActive(_offer == null);
@@ -42,7 +46,10 @@ namespace Velterel.View.Popups
 
 		public void OnClose()
 		{
-			_onFinish(null);
+			if(_canvasGroup.interactable)
+			{
+				_onFinish(null);
+			}
 		}
 
 		public void HandleAndroidBackButtonPressed()
