@@ -19,6 +19,11 @@ namespace UnityEngine.UI
             set { _normalizedPosition.x = value; }
         }
 
+        void OnEnable()
+        {
+            _reportedPosition = _normalizedPosition;
+        }
+
         // As in Unity, a moved position is reported once per frame, after the updates.
         void LateUpdate()
         {

@@ -44,6 +44,5 @@ namespace Velterel.View.Utils
             MeshUtil.ApplyMeshFor(mesh, gameObject, new Material(Shader.Find(Constants.ShaderNames.OnlyVerticesColor)));
             return gameObject;
         }
-
     }
 }
