@@ -14,8 +14,6 @@ namespace DG.Tweening
         OutElastic
     }
 
-    public delegate void TweenCallback();
-
     public class Tweener
     {
         private readonly float _duration;
@@ -24,7 +22,7 @@ namespace DG.Tweening
         private bool _started;
         private float _elapsed;
         private Ease _ease = Ease.OutQuad;
-        private TweenCallback _onComplete;
+        private Action _onComplete;
 
         internal readonly Transform target;
         internal bool killed;
@@ -45,7 +43,7 @@ namespace DG.Tweening
             return this;
         }
 
-        public Tweener OnComplete(TweenCallback action)
+        public Tweener OnComplete(Action action)
         {
             _onComplete = action;
             return this;
@@ -60,17 +58,12 @@ namespace DG.Tweening
             }
             else
             {
-                Complete();
-            }
-        }
-
-        internal void Complete()
-        {
-            killed = true;
-            Apply(1f);
-            if (_onComplete != null)
-            {
-                _onComplete();
+                killed = true;
+                Apply(1f);
+                if (_onComplete != null)
+                {
+                    _onComplete();
+                }
             }
         }
 
@@ -147,7 +140,7 @@ namespace DG.Tweening
 
         public static void DOKill(this Transform target, bool complete = false)
         {
-            TweenRunner.Kill(target, complete);
+            TweenRunner.Kill(target);
         }
     }
 
@@ -169,20 +162,16 @@ namespace DG.Tweening
             _instance._tweens.Add(tween);
         }
 
-        internal static void Kill(Transform target, bool complete)
+        internal static void Kill(Transform target)
         {
             if (_instance == null)
             {
                 return;
             }
-            foreach (Tweener tween in _instance._tweens.ToArray())
+            foreach (Tweener tween in _instance._tweens)
             {
-                if (tween.target == target && !tween.killed)
+                if (tween.target == target)
                 {
-                    if (complete)
-                    {
-                        tween.Complete();
-                    }
                     tween.killed = true;
                 }
             }

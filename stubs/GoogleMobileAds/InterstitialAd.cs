@@ -17,21 +17,18 @@ namespace GoogleMobileAds.Api
 
     public class AdFailedToLoadEventArgs : EventArgs
     {
-        public string Message { get; internal set; }
     }
 
     public class InterstitialAd
     {
-        private readonly string _adUnitId;
-
         public InterstitialAd(string adUnitId)
         {
-            _adUnitId = adUnitId;
         }
 
         public event EventHandler<EventArgs> OnAdLoaded;
 
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        // The stand-in's ads always load.
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad { add { } remove { } }
 
         public void LoadAd(AdRequest request)
         {
@@ -47,14 +44,7 @@ namespace GoogleMobileAds.Api
 
         internal void FinishLoading()
         {
-            if (string.IsNullOrEmpty(_adUnitId))
-            {
-                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No ad unit id" });
-            }
-            else
-            {
-                OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            }
+            OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
     }
 

@@ -15,7 +15,6 @@ namespace strange.extensions.dispatcher.eventdispatcher.api
     {
         void AddListener(object type, Action callback);
         void AddListener(object type, Action<IEvent> callback);
-        void RemoveListener(object type, Action callback);
         void RemoveListener(object type, Action<IEvent> callback);
         void Dispatch(object type);
         void Dispatch(object type, object data);
@@ -47,14 +46,13 @@ namespace strange.extensions.dispatcher.eventdispatcher.impl
             Add(type, callback);
         }
 
-        public void RemoveListener(object type, Action callback)
-        {
-            Remove(type, callback);
-        }
-
         public void RemoveListener(object type, Action<IEvent> callback)
         {
-            Remove(type, callback);
+            List<Delegate> listeners;
+            if (_listeners.TryGetValue(type, out listeners))
+            {
+                listeners.Remove(callback);
+            }
         }
 
         public void Dispatch(object type)
@@ -97,15 +95,6 @@ namespace strange.extensions.dispatcher.eventdispatcher.impl
                 _listeners[type] = listeners;
             }
             listeners.Add(callback);
-        }
-
-        private void Remove(object type, Delegate callback)
-        {
-            List<Delegate> listeners;
-            if (_listeners.TryGetValue(type, out listeners))
-            {
-                listeners.Remove(callback);
-            }
         }
     }
 }

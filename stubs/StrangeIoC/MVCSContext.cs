@@ -56,7 +56,7 @@ namespace strange.extensions.context.impl
 
         public MediationBinder mediationBinder { get; private set; }
 
-        public virtual void Start()
+        public void Start()
         {
             mapBindings();
             _dispatcher.Dispatch(ContextEvent.START);
@@ -64,7 +64,6 @@ namespace strange.extensions.context.impl
 
         protected abstract void mapBindings();
 
-        // The context of the nearest context view from this transform up, else (if asked) the first live context.
         internal static MVCSContext Find(Transform transform, bool orFirstContext)
         {
             for (Transform current = transform; current != null; current = current.parent)

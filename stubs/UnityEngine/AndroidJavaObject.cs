@@ -18,7 +18,6 @@ namespace UnityEngine
 
         static string _currentLocaleName;
 
-        // Notifications scheduled through LocalNotify and not cancelled, by id.
         internal static readonly Dictionary<int, string> Notifications = new Dictionary<int, string>();
 
         readonly string _className;
@@ -54,7 +53,6 @@ namespace UnityEngine
                     Notifications[id] = string.Format("{0} / {1} ({2})", args[2], args[3], args[4]);
                     Console.WriteLine("[notification] set {0} in {1} s: {2}", id, Convert.ToInt64(args[1]) / 1000, Notifications[id]);
                     break;
-                // CancelNotification(int id)
                 case "CancelNotification":
                     int cancelled = Convert.ToInt32(args[0]);
                     Console.WriteLine("[notification] cancel {0}{1}", cancelled, Notifications.Remove(cancelled) ? "" : " (none)");

@@ -12,11 +12,7 @@ namespace UnityEngine
             extents = size / 2;
         }
 
-        public Vector3 size
-        {
-            get { return extents * 2; }
-            set { extents = value / 2; }
-        }
+        public Vector3 size { get { return extents * 2; } }
 
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }

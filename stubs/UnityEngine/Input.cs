@@ -5,15 +5,13 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
-        Escape = 27
+        Escape
     }
 
     public enum TouchPhase
     {
         Began,
         Moved,
-        Stationary,
         Ended,
         Canceled
     }

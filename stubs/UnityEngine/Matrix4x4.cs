@@ -12,7 +12,7 @@ namespace UnityEngine
             _m = m;
         }
 
-        float this[int row, int col] { get { return _m == null ? 0 : _m[row * 4 + col]; } }
+        float this[int row, int col] { get { return _m[row * 4 + col]; } }
 
         public static Matrix4x4 TRS(Vector3 position, Quaternion rotation, Vector3 scale)
         {
@@ -38,24 +38,13 @@ namespace UnityEngine
             return new Matrix4x4(m);
         }
 
+        // Every matrix made here is affine (bottom row 0 0 0 1, or all zero), so no division by w.
         public Vector3 MultiplyPoint(Vector3 p)
         {
-            Vector3 v = MultiplyPoint3x4(p);
-            float w = this[3, 0] * p.x + this[3, 1] * p.y + this[3, 2] * p.z + this[3, 3];
-            return w != 0 && w != 1 ? v / w : v;
-        }
-
-        public Vector3 MultiplyPoint3x4(Vector3 p)
-        {
-            return MultiplyVector(p) + new Vector3(this[0, 3], this[1, 3], this[2, 3]);
-        }
-
-        public Vector3 MultiplyVector(Vector3 v)
-        {
             return new Vector3(
-                this[0, 0] * v.x + this[0, 1] * v.y + this[0, 2] * v.z,
-                this[1, 0] * v.x + this[1, 1] * v.y + this[1, 2] * v.z,
-                this[2, 0] * v.x + this[2, 1] * v.y + this[2, 2] * v.z);
+                this[0, 0] * p.x + this[0, 1] * p.y + this[0, 2] * p.z + this[0, 3],
+                this[1, 0] * p.x + this[1, 1] * p.y + this[1, 2] * p.z + this[1, 3],
+                this[2, 0] * p.x + this[2, 1] * p.y + this[2, 2] * p.z + this[2, 3]);
         }
 
         // Gauss-Jordan elimination; a singular matrix gives the zero matrix as Unity does.

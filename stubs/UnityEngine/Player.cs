@@ -73,12 +73,6 @@ namespace UnityEngine
 
         static bool Click(GameObject go, Component[] handlers)
         {
-            for (var t = go.transform; t != null; t = t.parent)
-            {
-                var group = t.GetComponent<CanvasGroup>();
-                if (group != null && !group.blocksRaycasts)
-                    return false;
-            }
             foreach (var c in handlers)
             {
                 if (c is Selectable && !((Selectable)c).IsInteractable())

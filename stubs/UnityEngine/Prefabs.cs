@@ -56,8 +56,6 @@ namespace UnityEngine
                 t.localPosition = (Vector3)Convert(v, typeof(Vector3), null);
             if (node.TryGetProperty("scale", out v))
                 t.localScale = (Vector3)Convert(v, typeof(Vector3), null);
-            if (node.TryGetProperty("rotation", out v))
-                t.localRotation = Quaternion.Euler((Vector3)Convert(v, typeof(Vector3), null));
             if (node.TryGetProperty("active", out v) && !v.GetBoolean())
                 go.SetActive(false);
             if (node.TryGetProperty("components", out v))
@@ -171,7 +169,7 @@ namespace UnityEngine
             return t.gameObject;
         }
 
-        static float F(JsonElement v, int i) { return v.GetArrayLength() > i ? v[i].GetSingle() : 0f; }
+        static float F(JsonElement v, int i) { return v[i].GetSingle(); }
 
         static object Convert(JsonElement v, Type type, GameObject root)
         {
@@ -183,42 +181,20 @@ namespace UnityEngine
                     return go;
                 return typeof(Transform).IsAssignableFrom(type) ? go.transform : go.GetComponent(type);
             }
-            if (type.IsArray || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
-                var itemType = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-                var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(itemType));
+                var list = (IList)Activator.CreateInstance(type);
                 foreach (var item in v.EnumerateArray())
-                    list.Add(Convert(item, itemType, root));
-                if (!type.IsArray)
-                    return list;
-                var array = Array.CreateInstance(itemType, list.Count);
-                list.CopyTo(array, 0);
-                return array;
+                    list.Add(Convert(item, type.GetGenericArguments()[0], root));
+                return list;
             }
             if (type.IsEnum)
-                return v.ValueKind == JsonValueKind.String ? Enum.Parse(type, v.GetString()) : Enum.ToObject(type, v.GetInt32());
+                return Enum.Parse(type, v.GetString());
             if (type == typeof(Vector2))
                 return new Vector2(F(v, 0), F(v, 1));
             if (type == typeof(Vector3))
                 return new Vector3(F(v, 0), F(v, 1), F(v, 2));
-            if (type == typeof(Color))
-                return new Color(F(v, 0), F(v, 1), F(v, 2), v.GetArrayLength() > 3 ? F(v, 3) : 1f);
-            if (type == typeof(Color32))
-                return new Color32((byte)F(v, 0), (byte)F(v, 1), (byte)F(v, 2), v.GetArrayLength() > 3 ? (byte)F(v, 3) : (byte)255);
-            if (typeof(Object).IsAssignableFrom(type))
-                return v.ValueKind == JsonValueKind.String ? Resources.Load(v.GetString(), type) : null;
-            switch (v.ValueKind)
-            {
-                case JsonValueKind.String:
-                    return v.GetString();
-                case JsonValueKind.True:
-                case JsonValueKind.False:
-                    return v.GetBoolean();
-                case JsonValueKind.Number:
-                    return System.Convert.ChangeType(v.GetDouble(), type);
-                default:
-                    return null;
-            }
+            return System.Convert.ChangeType(v.GetDouble(), type);
         }
     }
 }

@@ -26,46 +26,11 @@ namespace UnityEngine
             return Axis(0, 1, 0, y) * Axis(1, 0, 0, x) * Axis(0, 0, 1, z);
         }
 
-        public static Quaternion Euler(Vector3 euler)
-        {
-            return Euler(euler.x, euler.y, euler.z);
-        }
-
         static Quaternion Axis(float ax, float ay, float az, float degrees)
         {
             double half = degrees * Math.PI / 360.0;
             float s = (float)Math.Sin(half);
             return new Quaternion(ax * s, ay * s, az * s, (float)Math.Cos(half));
-        }
-
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                Vector3 c0 = this * new Vector3(1, 0, 0);
-                Vector3 c1 = this * new Vector3(0, 1, 0);
-                Vector3 c2 = this * new Vector3(0, 0, 1);
-                float ex, ey, ez;
-                if (Math.Abs(c2.y) < 0.99999f)
-                {
-                    ex = (float)Math.Asin(-c2.y);
-                    ey = (float)Math.Atan2(c2.x, c2.z);
-                    ez = (float)Math.Atan2(c0.y, c1.y);
-                }
-                else
-                {
-                    ex = c2.y < 0 ? Mathf.PI / 2 : -Mathf.PI / 2;
-                    ey = (float)Math.Atan2(-c0.z, c0.x);
-                    ez = 0;
-                }
-                return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
-            }
-        }
-
-        static float Degrees(float radians)
-        {
-            float d = radians * Mathf.Rad2Deg % 360f;
-            return d < 0 ? d + 360f : d + 0f; // + 0f turns -0 into 0
         }
 
         public static Quaternion Inverse(Quaternion q)

@@ -16,10 +16,10 @@ namespace UnityEngine
                 Bounds local = filter.sharedMesh.bounds;
                 Matrix4x4 m = transform.localToWorldMatrix;
                 Vector3 lo = local.min, hi = local.max;
-                var world = new Bounds(m.MultiplyPoint3x4(lo), Vector3.zero);
+                var world = new Bounds(m.MultiplyPoint(lo), Vector3.zero);
                 for (int i = 1; i < 8; i++)
                 {
-                    world.Encapsulate(m.MultiplyPoint3x4(new Vector3(
+                    world.Encapsulate(m.MultiplyPoint(new Vector3(
                         (i & 1) == 0 ? lo.x : hi.x, (i & 2) == 0 ? lo.y : hi.y, (i & 4) == 0 ? lo.z : hi.z)));
                 }
                 return world;

@@ -50,7 +50,7 @@ namespace UnityEngine
             return new[] { ".prefab", ".json", ".txt", ".obj", ".wav", ".png" };
         }
 
-        internal static Object Load(string path, Type type)
+        static Object Load(string path, Type type)
         {
             foreach (var extension in Extensions(type))
             {
@@ -87,47 +87,33 @@ namespace UnityEngine
             }
         }
 
-        // "v x y z [r g b]", "vt u v" and "f a[/t[/n]] b c ..." lines; faces are fanned into triangles.
+        // "v x y z" and "f a b c ..." lines; faces are fanned into triangles.
         static Mesh ReadObj(string file)
         {
             var vertices = new List<Vector3>();
-            var colors = new List<Color>();
-            var uv = new List<Vector2>();
             var triangles = new List<int>();
             foreach (var line in File.ReadAllLines(file))
             {
                 var p = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-                if (p.Length == 0)
-                    continue;
-                Func<int, float> f = i => float.Parse(p[i], CultureInfo.InvariantCulture);
-                if (p[0] == "v")
+                if (p.Length > 0 && p[0] == "v")
+                    vertices.Add(new Vector3(Float(p[1]), Float(p[2]), Float(p[3])));
+                else if (p.Length > 0 && p[0] == "f")
                 {
-                    vertices.Add(new Vector3(f(1), f(2), f(3)));
-                    if (p.Length >= 7)
-                        colors.Add(new Color(f(4), f(5), f(6)));
-                }
-                else if (p[0] == "vt")
-                    uv.Add(new Vector2(f(1), f(2)));
-                else if (p[0] == "f")
-                {
-                    Func<int, int> index = i => int.Parse(p[i].Split('/')[0]) - 1;
                     for (int i = 3; i < p.Length; i++)
                     {
-                        triangles.Add(index(1));
-                        triangles.Add(index(i - 1));
-                        triangles.Add(index(i));
+                        triangles.Add(int.Parse(p[1]) - 1);
+                        triangles.Add(int.Parse(p[i - 1]) - 1);
+                        triangles.Add(int.Parse(p[i]) - 1);
                     }
                 }
             }
             var mesh = new Mesh();
             mesh.vertices = vertices.ToArray();
             mesh.triangles = triangles.ToArray();
-            if (colors.Count == vertices.Count)
-                mesh.colors = colors.ToArray();
-            if (uv.Count == vertices.Count)
-                mesh.uv = uv.ToArray();
             return mesh;
         }
+
+        static float Float(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
         // Length = size of the "data" chunk / byte rate of the "fmt " chunk.
         static AudioClip ReadWav(byte[] b)

@@ -4,7 +4,7 @@ namespace UnityEngine
     public static class Time
     {
         internal const float FrameTime = 1f / 30f;
-        internal static int frame;
+        static int frame;
 
         public static float time { get; private set; }
 

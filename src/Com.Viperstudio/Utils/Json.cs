@@ -186,8 +186,8 @@ namespace Com.Viperstudio.Utils
 		{
 			if (value == null)
 				builder.Append ("null");
-			else if (value is string || value is char || value is Enum)
-				WriteString (builder, value.ToString ());
+			else if (value is string)
+				WriteString (builder, (string)value);
 			else if (value is bool)
 				builder.Append ((bool)value ? "true" : "false");
 			else if (value is IDictionary)
@@ -219,12 +219,8 @@ namespace Com.Viperstudio.Utils
 				}
 				builder.Append (']');
 			}
-			else if (value is float || value is double || value is decimal)
-				builder.Append (Convert.ToDouble (value).ToString ("R", CultureInfo.InvariantCulture));
-			else if (value is IConvertible)
-				builder.Append (Convert.ToString (value, CultureInfo.InvariantCulture));
 			else
-				WriteString (builder, value.ToString ());
+				builder.Append (Convert.ToString (value, CultureInfo.InvariantCulture));
 		}
 
 		private static void WriteString (StringBuilder builder, string text)

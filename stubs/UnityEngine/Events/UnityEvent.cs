@@ -1,19 +1,16 @@
-// Stand-in for Unity's UnityEngine.Events (UnityAction, UnityEvent, UnityEvent<T0>): plain headless replacements.
+// Stand-in for Unity's UnityEngine.Events (UnityAction<T0>, UnityEvent, UnityEvent<T0>): plain headless replacements.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-
     public delegate void UnityAction<T0>(T0 arg0);
 
     public abstract class UnityEventBase
     {
         readonly List<Action<object>> _persistentCalls = new List<Action<object>>();
 
-        // Calls wired in a prefab (the prefab loader adds them); as in Unity they run first and
-        // RemoveAllListeners keeps them.
+        // Calls wired in a prefab (the prefab loader adds them); as in Unity they run first.
         internal void AddPersistentListener(Action<object> call)
         {
             _persistentCalls.Add(call);
@@ -28,18 +25,7 @@ namespace UnityEngine.Events
 
     public class UnityEvent : UnityEventBase
     {
-        readonly List<UnityAction> _calls = new List<UnityAction>();
-
-        public void AddListener(UnityAction call) { _calls.Add(call); }
-        public void RemoveListener(UnityAction call) { _calls.Remove(call); }
-        public void RemoveAllListeners() { _calls.Clear(); }
-
-        public void Invoke()
-        {
-            InvokePersistent(null);
-            foreach (UnityAction call in _calls.ToArray())
-                call();
-        }
+        public void Invoke() { InvokePersistent(null); }
     }
 
     public class UnityEvent<T0> : UnityEventBase
@@ -47,8 +33,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction<T0>> _calls = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { _calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { _calls.Remove(call); }
-        public void RemoveAllListeners() { _calls.Clear(); }
 
         public void Invoke(T0 arg0)
         {

@@ -3,7 +3,7 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : MonoBehaviour
     {
-        public virtual Color color { get; set; } = Color.white;
+        public Color color { get; set; } = Color.white;
 
         public Rect GetPixelAdjustedRect()
         {
@@ -12,7 +12,7 @@ namespace UnityEngine.UI
         }
 
         // Unity rebuilds a graphic's mesh once it is enabled; here the mesh is built and dropped.
-        protected virtual void OnEnable()
+        void OnEnable()
         {
             OnPopulateMesh(new VertexHelper());
         }
@@ -24,7 +24,7 @@ namespace UnityEngine.UI
 
     public class Text : Graphic
     {
-        public virtual string text { get; set; } = "";
+        public string text { get; set; } = "";
     }
 
     public class Image : Graphic

@@ -6,13 +6,9 @@ namespace UnityEngine.UI
 {
     public class Selectable : MonoBehaviour
     {
-        public bool interactable { get; set; } = true;
-
-        // As in Unity: also off when a CanvasGroup above says so.
+        // As in Unity: off when a CanvasGroup above says so.
         public bool IsInteractable()
         {
-            if (!interactable)
-                return false;
             for (Transform t = transform; t != null; t = t.parent)
             {
                 var group = t.GetComponent<CanvasGroup>();

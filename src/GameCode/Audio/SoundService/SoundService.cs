@@ -82,7 +82,6 @@ namespace Velterel.Service {
 			return sources;
 		}
 
-		// Clips live in Resources/Sounds/<type>/<name>.
 		private static AudioClip LoadClip(SoundType type, string name) {
 			string path = "Sounds/" + type + "/" + name;
 			AudioClip clip = Resources.Load<AudioClip>(path);

@@ -52,7 +52,6 @@ namespace Velterel.Utils
       return Input.mousePosition;
     }
 
-    // Touches when there are any, else the mouse as finger 0.
     public static List<TouchData> GetTouchesBy(TouchPhase phase)
     {
       var touches = new List<TouchData>();

@@ -8,7 +8,7 @@ namespace Biz.cylaVik.DragonBones_v_ColoredMeshes.Animation
 
         private List<IAnimatable> _animatables = new List<IAnimatable>();
 
-        public bool Contains(IAnimatable animatable)
+        private bool Contains(IAnimatable animatable)
         {
             return _animatables.Contains(animatable);
         }
