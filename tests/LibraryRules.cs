@@ -166,6 +166,7 @@ namespace AbcSong.Tests
             using (var game = new Game())
             {
                 Armature armature = Build(game);
+                Armature other = new ArmatureFactory("T/", "T/atlas", "T/texture", false).BuildArmature("T", "TestSkeleton", "T/skeleton");
                 armature.ChangeBaseColor(new Color(1, 1, 0.5f, 1));
                 ((IAnimatable)armature).AdvanceTime(0);
                 armature.ChangeColor(new Color(0.5f, 1, 1, 1));
@@ -179,6 +180,7 @@ namespace AbcSong.Tests
                 armature.ResumeColorChanging();
                 ((IAnimatable)armature).AdvanceTime(0);
                 Assert.Equal(new Color(1, 0.5f, 0.5f, 1), MeshColor(armature));
+                Assert.DoesNotContain(MeshColor(armature), other.Display.UnityTransform.GetComponentsInChildren<MeshFilter>()[0].sharedMesh.colors);
             }
         }
     }

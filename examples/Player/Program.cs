@@ -39,7 +39,7 @@ namespace AbcSong
                     case "tap":
                         if (!UnityEngine.Player.Tap(argument))
                         {
-                            Console.WriteLine("no such object: " + argument);
+                            Console.WriteLine(UnityEngine.Player.Find(argument) == null ? "no such object: " + argument : "not tappable now: " + argument);
                         }
                         UnityEngine.Player.Step();
                         break;

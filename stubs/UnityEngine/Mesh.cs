@@ -11,6 +11,7 @@ namespace UnityEngine
         Vector2[] _uv = new Vector2[0];
 
         internal MeshFilter Owner;
+        internal bool IsAsset;
 
         public Bounds bounds { get; private set; }
 
@@ -74,6 +75,7 @@ namespace UnityEngine
             var copy = (Mesh)MemberwiseClone();
             copy.name = name + " Instance";
             copy.Owner = null;
+            copy.IsAsset = false;
             return copy;
         }
     }

@@ -11,7 +11,7 @@ namespace UnityEngine
             set { _mesh = value; }
         }
 
-        // As in Unity: reading `mesh` gives this object its own copy of a shared mesh, once.
+        // As in Unity: reading `mesh` gives this object its own copy of a shared mesh or a loaded asset, once.
         public Mesh mesh
         {
             get
@@ -26,7 +26,7 @@ namespace UnityEngine
             set
             {
                 _mesh = value;
-                if (value != null)
+                if (value != null && !value.IsAsset)
                     value.Owner = this;
             }
         }

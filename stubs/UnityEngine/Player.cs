@@ -20,13 +20,8 @@ namespace UnityEngine
             Directory.CreateDirectory(persistentDataPath);
             Application.persistentDataPath = persistentDataPath;
             Application.streamingAssetsPath = streamingAssetsPath;
-            SetScreen(1920, 1080);
-        }
-
-        public static void SetScreen(int width, int height)
-        {
-            Screen.width = width;
-            Screen.height = height;
+            Screen.width = 1920;
+            Screen.height = 1080;
         }
 
         public static void RegisterScene(int index, Action build) { Engine.scenes[index] = build; }

@@ -110,6 +110,7 @@ namespace UnityEngine
             var mesh = new Mesh();
             mesh.vertices = vertices.ToArray();
             mesh.triangles = triangles.ToArray();
+            mesh.IsAsset = true;
             return mesh;
         }
 
