@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Com.Viperstudio.Utils;
 using UnityEngine;
 using Velterel.Model;
@@ -153,6 +154,30 @@ namespace AbcSong.Tests
                 Assert.Contains("[notification] cancel 8", output);
                 Assert.Null(model.GetActiveNotification(LocalNotificationsModel.Offering4Days));
                 Assert.Equal(new[] { "banner_123", "banner_kcw", "banner_123", "banner_kcw" }, model.CycleBanners);
+            }
+        }
+
+        [Fact]
+        public void LastAppLeavingBothCyclesCancelsItsOffersAndSendsNoMore()
+        {
+            using (var game = new Game().ToHome())
+            {
+                ContentService.OpenStoreUrl(ContentModel.AbctLink);
+                ContentService.OpenStoreUrl(ContentModel.AwesomePark123Link);
+                Player.Wait(4);
+                game.Output();
+                ContentService.OpenStoreUrl(ContentModel.KCWLink);
+                Player.Wait(4);
+                string output = game.Output();
+                Assert.DoesNotContain("Exception", output);
+                Assert.Equal(2, Regex.Matches(output, @"\[notification\] cancel \d+\r?\n").Count);
+                Assert.DoesNotContain("[notification] set", output);
+                Assert.DoesNotContain("play.google", PlayerPrefs.GetString("CycleUrlsKey", null));
+                Assert.DoesNotContain("play.google", PlayerPrefs.GetString("app_cycle", null));
+                for (int exit = 1; exit <= 6; exit++)
+                    PopupNotificationsService.ReactOnPianoExit();
+                Player.Wait(1);
+                Assert.Null(Player.Find(Game.Offer));
             }
         }
     }

@@ -116,7 +116,7 @@ namespace Velterel.Service {
 				cycleIndex--;
 			}
 
-			LocalNotificationsModel.CycleIndex = cycleIndex % LocalNotificationsModel.CycleUrls.Count;
+			LocalNotificationsModel.CycleIndex = cycleIndex % Math.Max(1, LocalNotificationsModel.CycleUrls.Count);
 		}
 
 		private void ReSendCyclesImpl() {
