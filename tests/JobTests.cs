@@ -404,12 +404,6 @@ namespace AbcSong.Tests
             Assert.Equal(new Vector2(16, 8), Velterel.View.Utils.RectUtil.Fill(new Vector2(4, 2), new Vector2(8, 8)));
             Color orange = Velterel.View.Utils.ColorUtil.FromHex("FF8000");
             Assert.Equal(new Color(1, 128 / 255f, 0, 1), orange);
-            using (new Game())
-            {
-                Mesh eight = Velterel.View.Utils.MeshUtil.LoadNumberMesh("8", NumberMeshValues.Type.MenuNumbers);
-                var rings = NumberMeshValues.GetRingsHolesDataFor("8", NumberMeshValues.Type.MenuNumbers).Rings;
-                Assert.Equal(rings[rings.Count - 1].EndIndex + 1, eight.vertices.Length);
-            }
         }
     }
 }

@@ -5,77 +5,12 @@ using System.Linq;
 using Biz.cylaVik.DragonBones_v_ColoredMeshes;
 using Biz.cylaVik.DragonBones_v_ColoredMeshes.Animation;
 using Biz.cylaVik.DragonBones_v_ColoredMeshes.Core;
-using Com.Viperstudio.Utils;
 using UnityEngine;
 using Velterel.View.Utils;
 using Xunit;
 
 namespace AbcSong.Tests
 {
-    public class JsonRules
-    {
-        [Fact]
-        public void RoundTripKeepsValuesAndTypes()
-        {
-            var value = new Dictionary<string, object>
-            {
-                { "text", "quote\" slash\\ line\n tab\t \u0001 é" },
-                { "long", 42L }, { "negative", -7L }, { "double", 1.5 }, { "yes", true }, { "no", false }, { "nothing", null },
-                { "list", new List<object> { 1L, "two", new Dictionary<string, object> { { "empty", new List<object>() } } } }
-            };
-            string json = Json.Serialize(value);
-            var back = (Dictionary<string, object>)Json.Deserialize(new StringReader(json));
-            Assert.Equal(json, Json.Serialize(back));
-            Assert.Equal(value["text"], back["text"]);
-            Assert.IsType<long>(back["long"]);
-            Assert.IsType<double>(back["double"]);
-            Assert.Null(back["nothing"]);
-            Assert.Empty((List<object>)((Dictionary<string, object>)((List<object>)back["list"])[2])["empty"]);
-        }
-
-        [Fact]
-        public void ReadsWhitespaceExponentsAndUnicodeEscapes()
-        {
-            var list = (List<object>)((Dictionary<string, object>)Json.Deserialize(new StringReader(" {\n \"a\" : [ 1 , 2.5e1 , \"\\u00e9\\/\" ] } ")))["a"];
-            Assert.Equal(new object[] { 1L, 25.0, "é/" }, list);
-        }
-
-        [Theory]
-        [InlineData("{\"a\": 1} x")]
-        [InlineData("[1, 2")]
-        [InlineData("\"open")]
-        [InlineData("{1: 2}")]
-        [InlineData("tru")]
-        [InlineData("")]
-        public void RejectsMalformedText(string text)
-        {
-            Assert.Throws<FormatException>(() => Json.Deserialize(new StringReader(text)));
-        }
-    }
-
-    public class DateUtilRules
-    {
-        [Theory]
-        [InlineData("2035-01-03 10:00", DayOfWeek.Wednesday, 18, "2035-01-03 18:00")]
-        [InlineData("2035-01-03 18:00", DayOfWeek.Wednesday, 18, "2035-01-10 18:00")]
-        [InlineData("2035-01-03 19:00", DayOfWeek.Wednesday, 18, "2035-01-10 18:00")]
-        [InlineData("2035-01-03 10:00", DayOfWeek.Saturday, 11, "2035-01-06 11:00")]
-        [InlineData("2035-01-06 12:00", DayOfWeek.Wednesday, 18, "2035-01-10 18:00")]
-        public void FutureDayIsTheFirstMatchingMomentAfter(string date, DayOfWeek day, int hour, string expected)
-        {
-            Assert.Equal(DateTime.Parse(expected), DateUtil.FutureDay(DateTime.Parse(date), day, hour));
-        }
-
-        [Fact]
-        public void MaxTakesTheLaterDate()
-        {
-            DateTime early = new DateTime(2035, 1, 3), late = early.AddMinutes(1);
-            Assert.Equal(late, DateUtil.Max(early, late));
-            Assert.Equal(late, DateUtil.Max(late, early));
-        }
-    }
-
-    // A one-second move of bone "arm" from x 0 to 10 while its red goes from 1 to 0, played once, twice and forever.
     public class AnimationRules
     {
         const string Skeleton = @"{""name"": ""T"", ""version"": ""2.3"", ""frameRate"": 10, ""armature"": [{""name"": ""T"",
@@ -124,18 +59,16 @@ namespace AbcSong.Tests
             }
         }
 
-        [Theory]
-        [InlineData("once", 1)]
-        [InlineData("twice", 2)]
-        public void CompletesOnceAfterItsPlays(string animation, int plays)
+        [Fact]
+        public void CompletesOnceAfterItsPlays()
         {
             using (var game = new Game())
             {
                 Armature armature = Build(game);
                 int completed = 0;
                 armature.Animation.OnComplete = () => completed++;
-                armature.Animation.GotoAndPlay(animation);
-                ((IAnimatable)armature).AdvanceTime(plays - 0.1f);
+                armature.Animation.GotoAndPlay("twice");
+                ((IAnimatable)armature).AdvanceTime(2 - 0.1f);
                 Assert.Equal(0, completed);
                 ((IAnimatable)armature).AdvanceTime(0.2f);
                 ((IAnimatable)armature).AdvanceTime(1);

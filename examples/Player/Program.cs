@@ -100,7 +100,6 @@ namespace AbcSong
         private static Camera CreateCamera()
         {
             Camera camera = new GameObject("Main Camera").AddComponent<Camera>();
-            camera.orthographic = true;
             camera.orthographicSize = ViewValues.ViewHeightHalf;
             camera.transform.position = new Vector3(0, 0, -10);
             return camera;

@@ -107,40 +107,53 @@ namespace DG.Tweening
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
-            float start = 0;
-            return new Tweener(target, duration, () => start = target.position.y, t =>
-            {
-                Vector3 position = target.position;
-                position.y = start + (endValue - start) * t;
-                target.position = position;
-            });
+            return DOMoveAxis(target, endValue, duration, false, false);
         }
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
-            float start = 0;
-            return new Tweener(target, duration, () => start = target.localPosition.x, t =>
-            {
-                Vector3 position = target.localPosition;
-                position.x = start + (endValue - start) * t;
-                target.localPosition = position;
-            });
+            return DOMoveAxis(target, endValue, duration, true, true);
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
-            float start = 0;
-            return new Tweener(target, duration, () => start = target.localPosition.y, t =>
-            {
-                Vector3 position = target.localPosition;
-                position.y = start + (endValue - start) * t;
-                target.localPosition = position;
-            });
+            return DOMoveAxis(target, endValue, duration, false, true);
         }
 
         public static void DOKill(this Transform target, bool complete = false)
         {
             TweenRunner.Kill(target);
+        }
+
+        // Tweens the x (else y) coordinate of the local (else world) position.
+        private static Tweener DOMoveAxis(Transform target, float endValue, float duration, bool x, bool local)
+        {
+            float start = 0;
+            return new Tweener(target, duration, () =>
+            {
+                Vector3 position = local ? target.localPosition : target.position;
+                start = x ? position.x : position.y;
+            }, t =>
+            {
+                Vector3 position = local ? target.localPosition : target.position;
+                float value = start + (endValue - start) * t;
+                if (x)
+                {
+                    position.x = value;
+                }
+                else
+                {
+                    position.y = value;
+                }
+                if (local)
+                {
+                    target.localPosition = position;
+                }
+                else
+                {
+                    target.position = position;
+                }
+            });
         }
     }
 

@@ -39,7 +39,7 @@ namespace UnityEngine
         public static void Wait(float seconds) { Step((int)Math.Ceiling(seconds / Time.FrameTime - 1e-3)); }
 
         // A UI click (pointer down and click handlers, Button.onClick, Toggle flip) on an object that has
-        // one, else a touch (and mouse) at its collider's screen point over two frames.
+        // one, else a touch at its collider's screen point over two frames.
         public static bool Tap(string path)
         {
             var go = Find(path);
@@ -52,10 +52,8 @@ namespace UnityEngine
             Vector3 world = colliders.Length > 0 ? colliders[0].Center : go.transform.position;
             Vector2 point = Camera.main != null ? Camera.main.WorldToScreenPoint(world) : world;
             Touch(point, TouchPhase.Began);
-            Input.mouseDown = Input.mouseHeld = true;
             Step();
             Touch(point, TouchPhase.Ended);
-            Input.mouseUp = true;
             Step();
             return true;
         }
@@ -63,7 +61,6 @@ namespace UnityEngine
         static void Touch(Vector2 point, TouchPhase phase)
         {
             Input.current = new[] { new Touch { fingerId = 0, position = point, phase = phase } };
-            Input.mousePosition = point;
         }
 
         static bool Click(GameObject go, Component[] handlers)

@@ -169,7 +169,7 @@ namespace UnityEngine
             return t.gameObject;
         }
 
-        static float F(JsonElement v, int i) { return v[i].GetSingle(); }
+        static float ElementAsFloat(JsonElement v, int i) { return v[i].GetSingle(); }
 
         static object Convert(JsonElement v, Type type, GameObject root)
         {
@@ -191,9 +191,9 @@ namespace UnityEngine
             if (type.IsEnum)
                 return Enum.Parse(type, v.GetString());
             if (type == typeof(Vector2))
-                return new Vector2(F(v, 0), F(v, 1));
+                return new Vector2(ElementAsFloat(v, 0), ElementAsFloat(v, 1));
             if (type == typeof(Vector3))
-                return new Vector3(F(v, 0), F(v, 1), F(v, 2));
+                return new Vector3(ElementAsFloat(v, 0), ElementAsFloat(v, 1), ElementAsFloat(v, 2));
             return System.Convert.ChangeType(v.GetDouble(), type);
         }
     }

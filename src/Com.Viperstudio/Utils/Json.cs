@@ -17,7 +17,9 @@ namespace Com.Viperstudio.Utils
 			object value = ReadValue (reader);
 			SkipWhitespace (reader);
 			if (reader.Peek () != -1)
+			{
 				throw new FormatException ("Json: unexpected text after the value");
+			}
 			return value;
 		}
 
@@ -59,10 +61,14 @@ namespace Com.Viperstudio.Utils
 			}
 			long integer;
 			if (long.TryParse (word, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out integer))
+			{
 				return integer;
+			}
 			double number;
 			if (double.TryParse (word, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+			{
 				return number;
+			}
 			throw new FormatException ("Json: bad value '" + word + "'");
 		}
 
@@ -80,13 +86,17 @@ namespace Com.Viperstudio.Utils
 			{
 				SkipWhitespace (reader);
 				if (reader.Peek () != '"')
+				{
 					throw new FormatException ("Json: expected a key");
+				}
 				string key = ReadString (reader);
 				Expect (reader, ':');
 				result[key] = ReadValue (reader);
 				SkipWhitespace (reader);
 				if (Separator (reader, '}'))
+				{
 					return result;
+				}
 			}
 		}
 
@@ -105,7 +115,9 @@ namespace Com.Viperstudio.Utils
 				result.Add (ReadValue (reader));
 				SkipWhitespace (reader);
 				if (Separator (reader, ']'))
+				{
 					return result;
+				}
 			}
 		}
 
@@ -117,9 +129,13 @@ namespace Com.Viperstudio.Utils
 			{
 				int c = reader.Read ();
 				if (c == -1)
+				{
 					throw new FormatException ("Json: unterminated string");
+				}
 				if (c == '"')
+				{
 					return builder.ToString ();
+				}
 				if (c != '\\')
 				{
 					builder.Append ((char)c);
@@ -136,7 +152,9 @@ namespace Com.Viperstudio.Utils
 				case 'u':
 					var hex = new char[4];
 					if (reader.Read (hex, 0, 4) != 4)
+					{
 						throw new FormatException ("Json: bad escape");
+					}
 					builder.Append ((char)int.Parse (new string (hex), NumberStyles.HexNumber));
 					break;
 				case -1:
@@ -150,21 +168,27 @@ namespace Com.Viperstudio.Utils
 		{
 			var builder = new StringBuilder ();
 			while (reader.Peek () != -1 && ",:]} \t\r\n".IndexOf ((char)reader.Peek ()) < 0)
+			{
 				builder.Append ((char)reader.Read ());
+			}
 			return builder.ToString ();
 		}
 
 		private static void SkipWhitespace (TextReader reader)
 		{
 			while (reader.Peek () != -1 && char.IsWhiteSpace ((char)reader.Peek ()))
+			{
 				reader.Read ();
+			}
 		}
 
 		private static void Expect (TextReader reader, char expected)
 		{
 			SkipWhitespace (reader);
 			if (reader.Read () != expected)
+			{
 				throw new FormatException ("Json: expected '" + expected + "'");
+			}
 		}
 
 		// Reads ',' (more to come) or the closing bracket (true).
@@ -172,9 +196,13 @@ namespace Com.Viperstudio.Utils
 		{
 			int c = reader.Read ();
 			if (c == closing)
+			{
 				return true;
+			}
 			if (c != ',')
+			{
 				throw new FormatException ("Json: expected ',' or '" + closing + "'");
+			}
 			return false;
 		}
 
@@ -185,11 +213,17 @@ namespace Com.Viperstudio.Utils
 		private static void WriteValue (StringBuilder builder, object value)
 		{
 			if (value == null)
+			{
 				builder.Append ("null");
+			}
 			else if (value is string)
+			{
 				WriteString (builder, (string)value);
+			}
 			else if (value is bool)
+			{
 				builder.Append ((bool)value ? "true" : "false");
+			}
 			else if (value is IDictionary)
 			{
 				var dictionary = (IDictionary)value;
@@ -198,7 +232,9 @@ namespace Com.Viperstudio.Utils
 				foreach (DictionaryEntry entry in dictionary)
 				{
 					if (!first)
+					{
 						builder.Append (',');
+					}
 					first = false;
 					WriteString (builder, entry.Key.ToString ());
 					builder.Append (':');
@@ -213,14 +249,18 @@ namespace Com.Viperstudio.Utils
 				foreach (object item in (IEnumerable)value)
 				{
 					if (!first)
+					{
 						builder.Append (',');
+					}
 					first = false;
 					WriteValue (builder, item);
 				}
 				builder.Append (']');
 			}
 			else
+			{
 				builder.Append (Convert.ToString (value, CultureInfo.InvariantCulture));
+			}
 		}
 
 		private static void WriteString (StringBuilder builder, string text)
@@ -237,9 +277,13 @@ namespace Com.Viperstudio.Utils
 				case '\t': builder.Append ("\\t"); break;
 				default:
 					if (c < ' ')
+					{
 						builder.Append ("\\u").Append (((int)c).ToString ("x4"));
+					}
 					else
+					{
 						builder.Append (c);
+					}
 					break;
 				}
 			}

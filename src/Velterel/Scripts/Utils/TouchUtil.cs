@@ -49,7 +49,7 @@ namespace Velterel.Utils
           return touch.position;
         }
       }
-      return Input.mousePosition;
+      return Vector2.zero;
     }
 
     public static List<TouchData> GetTouchesBy(TouchPhase phase)
@@ -65,31 +65,12 @@ namespace Velterel.Utils
           }
         }
       }
-      else if (IsMouseIn(phase))
-      {
-        touches.Add(new TouchData(Input.mousePosition, 0));
-      }
       return touches;
     }
 
     private static bool HasTouch(int fingerId, TouchPhase phase)
     {
       return GetTouchesBy(phase).Exists(data => data.FingerId == fingerId);
-    }
-
-    private static bool IsMouseIn(TouchPhase phase)
-    {
-      switch (phase)
-      {
-        case TouchPhase.Began:
-          return Input.GetMouseButtonDown(0);
-        case TouchPhase.Moved:
-          return Input.GetMouseButton(0) && !Input.GetMouseButtonDown(0);
-        case TouchPhase.Ended:
-          return Input.GetMouseButtonUp(0);
-        default:
-          return false;
-      }
     }
   }
 }
