@@ -11,6 +11,7 @@ using Xunit;
 
 namespace AbcSong.Tests
 {
+    // A one-second move of bone "arm" from x 0 to 10 while its red goes from 1 to 0, played once, twice and forever.
     public class AnimationRules
     {
         const string Skeleton = @"{""name"": ""T"", ""version"": ""2.3"", ""frameRate"": 10, ""armature"": [{""name"": ""T"",

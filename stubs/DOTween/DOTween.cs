@@ -137,14 +137,7 @@ namespace DG.Tweening
             {
                 Vector3 position = local ? target.localPosition : target.position;
                 float value = start + (endValue - start) * t;
-                if (x)
-                {
-                    position.x = value;
-                }
-                else
-                {
-                    position.y = value;
-                }
+                position = x ? new Vector3(value, position.y, position.z) : new Vector3(position.x, value, position.z);
                 if (local)
                 {
                     target.localPosition = position;
