@@ -380,6 +380,7 @@ namespace AbcSong.Tests
             using (new Game())
             {
                 var armature = Velterel.View.Utils.ViewUtil.CreateMeshedBoneAnimation(BoneAnimations.CollectiblesDirectory + "A/", "A");
+                armature.Animation.AdvanceTime(0.1f);
                 int completed = 0;
                 armature.Animation.OnComplete = () => completed++;
                 armature.Animation.GotoAndPlay("anim");
@@ -404,6 +405,16 @@ namespace AbcSong.Tests
             Assert.Equal(new Vector2(16, 8), Velterel.View.Utils.RectUtil.Fill(new Vector2(4, 2), new Vector2(8, 8)));
             Color orange = Velterel.View.Utils.ColorUtil.FromHex("FF8000");
             Assert.Equal(new Color(1, 128 / 255f, 0, 1), orange);
+            // A mesh without vertex colours builds in the graphic's own colour.
+            using (var game = new Game())
+            {
+                var uiMesh = new GameObject("UIMesh");
+                uiMesh.SetActive(false);
+                typeof(Velterel.View.Components.UIMesh).GetField("_mesh", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .SetValue(uiMesh.AddComponent<Velterel.View.Components.UIMesh>(), new Mesh { vertices = quad.vertices, triangles = quad.triangles });
+                uiMesh.SetActive(true);
+                Assert.DoesNotContain("Exception", game.Output());
+            }
         }
     }
 }

@@ -79,7 +79,7 @@ namespace Biz.cylaVik.DragonBones_v_ColoredMeshes.Animation
 
             UpdateBones();
 
-            if (lastAnimationState == _lastAnimationState && lastAnimationState.IsComplete)
+            if (lastAnimationState != null && lastAnimationState == _lastAnimationState && lastAnimationState.IsComplete)
             {
                 IsPlaying = false;
                 if (OnComplete != null)

@@ -33,7 +33,7 @@ namespace Velterel.View.Components
     {
       for (int i = 0; i < vertices.Length; i++)
       {
-        vh.AddVert(neededScale*vertices[i], color*colors32[i], Vector2.zero);
+        vh.AddVert(neededScale*vertices[i], i < colors32.Length ? color*colors32[i] : color, Vector2.zero);
       }
     }
 
