@@ -34,7 +34,15 @@ namespace AbcSong
                 switch (words[0])
                 {
                     case "wait":
-                        UnityEngine.Player.Wait(float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture));
+                        float seconds;
+                        if (float.TryParse(argument, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
+                        {
+                            UnityEngine.Player.Wait(seconds);
+                        }
+                        else
+                        {
+                            Console.WriteLine("wait needs SECONDS, a number");
+                        }
                         break;
                     case "tap":
                         if (!UnityEngine.Player.Tap(argument))

@@ -42,6 +42,12 @@ namespace GoogleMobileAds.Api
             Console.WriteLine("[ads] show interstitial");
         }
 
+        // A destroyed ad raises no more events.
+        public void Destroy()
+        {
+            OnAdLoaded = null;
+        }
+
         internal void FinishLoading()
         {
             OnAdLoaded?.Invoke(this, EventArgs.Empty);

@@ -161,12 +161,13 @@ namespace UnityEngine
             var go = obj as GameObject;
             if (go == null)
             {
-                var c = (Component)obj;
+                var c = obj as Component;
                 var b = c as Behaviour;
                 if (b != null)
                     Ending(b);
-                c.gameObject.components.Remove(c);
-                c.destroyed = true;
+                if (c != null)
+                    c.gameObject.components.Remove(c);
+                obj.destroyed = true;
                 return;
             }
             if (go.inScene && go.activeInHierarchy)

@@ -90,5 +90,10 @@ namespace UnityEngine
         public string text { get { return Encoding.UTF8.GetString(_bytes); } }
 
         public Texture2D texture { get { return Resources.ReadPng(_bytes); } }
+
+        public void Dispose()
+        {
+            _bytes = new byte[0];
+        }
     }
 }

@@ -26,6 +26,10 @@ public class AdMobService
         interstitialLoadInProgress = true;
         interstitialLoaded = false;
 
+        if (interstitial != null)
+        {
+            interstitial.Destroy();
+        }
         interstitial = new InterstitialAd (Config.AD_MOB_ID);
         AdRequest request = new AdRequest.Builder ().Build ();
         interstitial.LoadAd (request);

@@ -64,7 +64,7 @@ namespace Velterel.View.Utils
 				meshes.Add (meshFilters [i].mesh);
 			}
 			var meshFilter = gameObject.GetComponent<MeshFilter> ();
-			if (meshFilter != null)
+			if (meshFilter != null && !meshes.Contains (meshFilter.mesh))
 			{
 				meshes.Add (meshFilter.mesh);
 			}

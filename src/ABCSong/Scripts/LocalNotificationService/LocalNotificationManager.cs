@@ -25,12 +25,14 @@ namespace Velterel.Service {
 
 			var plugin = new AndroidJavaClass(PluginClass);
 			plugin.CallStatic("SetNotification", id, (long)delay.TotalMilliseconds, title, message, banner);
+			plugin.Dispose();
 			return id;
 		}
 
 		public void CancelNotification(int id) {
 			var plugin = new AndroidJavaClass(PluginClass);
 			plugin.CallStatic("CancelNotification", id);
+			plugin.Dispose();
 		}
 	}
 }

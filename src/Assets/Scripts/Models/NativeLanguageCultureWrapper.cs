@@ -14,6 +14,7 @@ namespace Velterel.Model
 			{
 				localNotificationS.CallStatic ("SetCurrentLocale");
 				culture = localNotificationS.GetStatic<string>("currentLocaleName");
+				localNotificationS.Dispose();
 			}
             
 			return culture;

@@ -21,6 +21,7 @@ namespace Velterel.View.OfferItems
 
 		private RectTransform _rectTransform;
 		private Offer _offer;
+		private Texture2D _texture;
 
 		public void OnDownloadClick()
 		{
@@ -102,8 +103,21 @@ namespace Velterel.View.OfferItems
 			WWW www = new WWW(path);
 			yield return www;
 
-			var sprite = Sprite.Create(www.texture, SpriteRect, SpritePivot);
-			_image.sprite = sprite;
+			if (string.IsNullOrEmpty(www.error))
+			{
+				_texture = www.texture;
+				var sprite = Sprite.Create(_texture, SpriteRect, SpritePivot);
+				_image.sprite = sprite;
+			}
+			www.Dispose();
+		}
+
+		private void OnDestroy()
+		{
+			if (_texture != null)
+			{
+				Destroy(_texture);
+			}
 		}
 	}
 }

@@ -76,6 +76,7 @@ namespace Velterel.View.OpportunityItems
 			yield return www;
 
 			var texture = www.texture;
+			www.Dispose();
 			_icon.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 		}
 	}

@@ -173,6 +173,8 @@ namespace Velterel.View.Utils
             canvasGroup.alpha = alphaFrom;
             canvasGroup.interactable = false;
 
+            yield return new WaitForSeconds(delay);
+
             float startTime = Time.time;
             while (Time.time < startTime + time)
             {
