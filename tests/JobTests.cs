@@ -405,7 +405,7 @@ namespace AbcSong.Tests
             Assert.Equal(new Vector2(16, 8), Velterel.View.Utils.RectUtil.Fill(new Vector2(4, 2), new Vector2(8, 8)));
             Color orange = Velterel.View.Utils.ColorUtil.FromHex("FF8000");
             Assert.Equal(new Color(1, 128 / 255f, 0, 1), orange);
-            // A mesh without vertex colours builds in the graphic's own colour.
+            // A mesh without vertex colours builds without an error.
             using (var game = new Game())
             {
                 var uiMesh = new GameObject("UIMesh");
