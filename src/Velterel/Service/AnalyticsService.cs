@@ -3,7 +3,7 @@ using System.Globalization;
 using UnityEngine;
 
 namespace Velterel.Service {
-	// No analytics SDK is named: events and the time spent in each location go to the log.
+	// Events and the time spent in each location go to the log.
 	public class AnalyticsService : IAnalyticsService {
 		public enum Location {
 			GameCover,

@@ -9,11 +9,11 @@ using Xunit;
 
 namespace AbcSong.Tests
 {
-    // One test per job of shared/JOBS.md, each from where the job starts.
-    public class JobTests
+    // One test per feature of the game, each from where the player reaches it.
+    public class FeatureTests
     {
         [Fact]
-        public void Job01_Splash()
+        public void Splash()
         {
             using (var game = new Game().Start())
             {
@@ -31,7 +31,7 @@ namespace AbcSong.Tests
         }
 
         [Fact]
-        public void Job02_StartUp()
+        public void StartUp()
         {
             using (var game = new Game().Start())
             {
@@ -48,7 +48,7 @@ namespace AbcSong.Tests
         }
 
         [Fact]
-        public void Job03_Home()
+        public void Home()
         {
             using (var game = new Game().ToHome())
             {
@@ -65,7 +65,7 @@ namespace AbcSong.Tests
         }
 
         [Fact]
-        public void Job04_SongVideo()
+        public void SongVideo()
         {
             using (var game = new Game().ToHome())
             {
@@ -86,7 +86,7 @@ namespace AbcSong.Tests
         }
 
         [Fact]
-        public void Job05_Letters()
+        public void Letters()
         {
             using (var game = new Game().ToHome())
             {
@@ -107,7 +107,7 @@ namespace AbcSong.Tests
         }
 
         [Fact]
-        public void Job06_ParentalGate()
+        public void ParentalGate()
         {
             using (var game = new Game().ToHome())
             {
@@ -126,7 +126,7 @@ namespace AbcSong.Tests
         }
 
         [Fact]
-        public void Job07_Offers()
+        public void Offers()
         {
             using (var game = new Game(installedApps: "com.velterel.abct").ToHome())
             {
@@ -150,7 +150,7 @@ namespace AbcSong.Tests
         }
 
         [Fact]
-        public void Job08_Settings()
+        public void Settings()
         {
             using (var game = new Game().ToHome())
             {
@@ -172,7 +172,7 @@ namespace AbcSong.Tests
         }
 
         [Fact]
-        public void Job09_Opportunities()
+        public void Opportunities()
         {
             using (var game = new Game(manifest: Game.Manifest(0, 0, 2, 0)).ToHome())
             {
@@ -196,7 +196,7 @@ namespace AbcSong.Tests
         }
 
         [Fact]
-        public void Job10_CrossAppOffers()
+        public void CrossAppOffers()
         {
             using (var game = new Game().ToHome())
             {
@@ -215,7 +215,7 @@ namespace AbcSong.Tests
         }
 
         [Fact]
-        public void Job11_LocalNotifications()
+        public void LocalNotifications()
         {
             using (var game = new Game().ToHome())
             {
@@ -232,7 +232,7 @@ namespace AbcSong.Tests
         }
 
         [Fact]
-        public void Job12_ContentUpdate()
+        public void ContentUpdate()
         {
             using (var game = new Game(manifest: Game.Manifest(2, 2, 2, 1)).ToHome())
             {
@@ -248,7 +248,7 @@ namespace AbcSong.Tests
         }
 
         [Fact]
-        public void Job13_InstalledApps()
+        public void InstalledApps()
         {
             using (var game = new Game().ToHome())
             {
@@ -264,7 +264,7 @@ namespace AbcSong.Tests
         }
 
         [Fact]
-        public void Job14_Localization()
+        public void Localization()
         {
             using (var game = new Game(culture: "es-US").ToHome())
             {
@@ -275,7 +275,7 @@ namespace AbcSong.Tests
         }
 
         [Fact]
-        public void Job15_StoreLinks()
+        public void StoreLinks()
         {
             using (var game = new Game().ToHome())
             {
@@ -292,7 +292,7 @@ namespace AbcSong.Tests
         }
 
         [Fact]
-        public void Job16_BackKey()
+        public void BackKey()
         {
             using (var game = new Game().ToHome())
             {
@@ -311,7 +311,7 @@ namespace AbcSong.Tests
         }
 
         [Fact]
-        public void Job17_Sound()
+        public void Sound()
         {
             using (var game = new Game().ToHome())
             {
@@ -341,7 +341,7 @@ namespace AbcSong.Tests
         }
 
         [Fact]
-        public void Job18_Ads()
+        public void Ads()
         {
             using (var game = new Game().ToHome())
             {
@@ -356,7 +356,7 @@ namespace AbcSong.Tests
         }
 
         [Fact]
-        public void Job19_Analytics()
+        public void Analytics()
         {
             using (var game = new Game().ToHome())
             {
@@ -375,7 +375,7 @@ namespace AbcSong.Tests
         }
 
         [Fact]
-        public void Job20_Armatures()
+        public void Armatures()
         {
             using (new Game())
             {
@@ -396,7 +396,7 @@ namespace AbcSong.Tests
         }
 
         [Fact]
-        public void Job21_Utilities()
+        public void Utilities()
         {
             Mesh quad = Velterel.View.Utils.MeshUtil.CreateQuadMesh(new Vector2(4, 2), new Vector2(0.5f, 0.5f));
             Assert.Equal(new[] { -2f, -2f, 2f, 2f }, quad.vertices.Select(v => v.x));
