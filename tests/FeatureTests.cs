@@ -22,7 +22,7 @@ namespace AbcSong.Tests
                 var group = Player.Find("SplashVideo").GetComponent<CanvasGroup>();
                 Player.Wait(Config.FadingDuration / 2);
                 Assert.InRange(group.alpha, 0.3f, 0.7f);
-                Assert.NotEqual((Color)Colors.GameCoverBackgorundColor, Camera.main.backgroundColor);
+                Assert.NotEqual((Color)Colors.GameCoverBackgroundColor, Camera.main.backgroundColor);
                 Assert.Null(Player.Find("Game"));
                 Player.Wait(Config.FadingDuration / 2 + 0.2f);
                 Assert.Null(Player.Find("SplashVideo"));

@@ -95,7 +95,7 @@ namespace AbcSong
 
         private static void BuildMainScene()
         {
-            CreateCamera().backgroundColor = Colors.GameCoverBackgorundColor;
+            CreateCamera().backgroundColor = Colors.GameCoverBackgroundColor;
             GameObject game = new GameObject("Game");
             game.SetActive(false);
             Transform worldRoot = new GameObject("Root").transform;

@@ -43,7 +43,7 @@ namespace Biz.cylaVik.DragonBones_v_ColoredMeshes
             _children.Add(child);
         }
 
-        public void arriveAtFrame(Frame frame, TimelineState timelineState, AnimationState animationState, bool isCross)
+        public void ArriveAtFrame(Frame frame, TimelineState timelineState, AnimationState animationState, bool isCross)
         {
 			if (frame != null)
 			{

@@ -41,11 +41,11 @@ namespace Velterel
                 float t = (Time.time - startTime) / Config.FadingDuration;
                 _canvasGroup.alpha = t;
 
-                _camera.backgroundColor = Color.Lerp(Color.black, Colors.GameCoverBackgorundColor, t);
+                _camera.backgroundColor = Color.Lerp(Color.black, Colors.GameCoverBackgroundColor, t);
 
                 yield return null;
             }
-            _camera.backgroundColor = Colors.GameCoverBackgorundColor;
+            _camera.backgroundColor = Colors.GameCoverBackgroundColor;
             _canvasGroup.alpha = 1;
 
             UnityEngine.SceneManagement.SceneManager.LoadScene(1);

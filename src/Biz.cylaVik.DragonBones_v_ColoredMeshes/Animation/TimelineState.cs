@@ -46,7 +46,7 @@ namespace Biz.cylaVik.DragonBones_v_ColoredMeshes.Animation
 
                 if (_animationState.DisplayControl)
                 {
-                    _bone.arriveAtFrame(frame, this, _animationState, false);
+                    _bone.ArriveAtFrame(frame, this, _animationState, false);
                 }
             }
 

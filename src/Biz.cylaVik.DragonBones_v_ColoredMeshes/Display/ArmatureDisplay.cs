@@ -8,7 +8,7 @@ namespace Biz.cylaVik.DragonBones_v_ColoredMeshes.Display
     {
         private Transform _transform = null;
 
-        bool _childsParented = false;
+        bool _childrenParented = false;
 
         private bool _isUILayer;
 
@@ -30,7 +30,7 @@ namespace Biz.cylaVik.DragonBones_v_ColoredMeshes.Display
         {
             if(_transform != null)
             {
-                AddChildsIfNotYet(slots);
+                AddChildrenIfNotYet(slots);
                 UpdateTransforms(slots, zDepth);
             }
         }
@@ -47,9 +47,9 @@ namespace Biz.cylaVik.DragonBones_v_ColoredMeshes.Display
             }
         }
 
-        private void AddChildsIfNotYet(List<Slot> slots)
+        private void AddChildrenIfNotYet(List<Slot> slots)
         {
-            if (!_childsParented)
+            if (!_childrenParented)
             {
                 for (int i = 0; i < slots.Count; ++i)
                 {
@@ -64,7 +64,7 @@ namespace Biz.cylaVik.DragonBones_v_ColoredMeshes.Display
                     }
                 }
 
-                _childsParented = true;
+                _childrenParented = true;
             }
         }
 

@@ -53,13 +53,13 @@ namespace Velterel.Constants
 
 
         // Ui
-        public static Color32 GameCoverBackgorundColor = ColorUtil.FromHex("FEE100");
+        public static Color32 GameCoverBackgroundColor = ColorUtil.FromHex("FEE100");
         public static Color32 GameCoverLoaderColor = ColorUtil.FromHex("41D9A6");
 
-        public static Color32 ConfirmLanguageBackgorundColor = ColorUtil.FromHex("90eff1");
+        public static Color32 ConfirmLanguageBackgroundColor = ColorUtil.FromHex("90eff1");
         public static Color32 ConfirmLanguageLoaderColor = ColorUtil.FromHex("43d9a7");
 
-        public static Color32 ChooseUserBackgorundColor = ColorUtil.FromHex("90eff1");
+        public static Color32 ChooseUserBackgroundColor = ColorUtil.FromHex("90eff1");
         public static Color32 ChooseUserLoaderColor = ColorUtil.FromHex("43d9a7");
     }
 }

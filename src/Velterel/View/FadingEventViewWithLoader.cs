@@ -9,7 +9,7 @@ namespace Velterel.View
 	{
 		protected struct LoadingParams
 		{
-			public Color32 backgorundColor;
+			public Color32 backgroundColor;
 			public Color32 loaderColor;
 			public float duration;
 			public float delay;
@@ -36,7 +36,7 @@ namespace Velterel.View
 			base.Start();
 
 			SetLoadingParams();
-			_imageBackground.color = _loadingParams.backgorundColor;
+			_imageBackground.color = _loadingParams.backgroundColor;
 			_imageLoader.color = _loadingParams.loaderColor;
 			StartCoroutine(LoadingCoroutine());
 		}

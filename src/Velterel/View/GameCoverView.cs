@@ -17,7 +17,7 @@ namespace Velterel.View
 
     protected override void SetLoadingParams()
     {
-      _loadingParams.backgorundColor = Constants.Colors.GameCoverBackgorundColor;
+      _loadingParams.backgroundColor = Constants.Colors.GameCoverBackgroundColor;
       _loadingParams.loaderColor = Constants.Colors.GameCoverLoaderColor;
       _loadingParams.duration = 3.0f;
       _loadingParams.delay = 1.5f;

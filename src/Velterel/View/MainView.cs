@@ -90,7 +90,7 @@ namespace Velterel.View
 		{
 			if(!string.IsNullOrEmpty(uiPrefabPath))
 			{
-				_currentViewUI = ViewUtil.Instantinate<BaseViewUI>(uiPrefabPath, _transformRootUI, setAsFirstSibling);
+				_currentViewUI = ViewUtil.Instantiate<BaseViewUI>(uiPrefabPath, _transformRootUI, setAsFirstSibling);
 				_currentViewUI.StartWith(parameters);
 			}
 		}
@@ -99,7 +99,7 @@ namespace Velterel.View
 		{
 			if(!string.IsNullOrEmpty(nonUIPrefabPath))
 			{
-				_currentView = ViewUtil.Instantinate<BaseView>(nonUIPrefabPath, _transformRoot, false);
+				_currentView = ViewUtil.Instantiate<BaseView>(nonUIPrefabPath, _transformRoot, false);
 				_currentView.StartWith(_currentViewUI, parameters);
 			}
 		}
@@ -162,7 +162,7 @@ namespace Velterel.View
 			//play sound transition
 			SoundService.ProcessScreenSwitching();
 
-			var betweenScreen = ViewUtil.Instantinate<Components.BetweenScreen>(UIPrefabPathes.Common.BetweenScreen, _transformRootUI, false);
+			var betweenScreen = ViewUtil.Instantiate<Components.BetweenScreen>(UIPrefabPathes.Common.BetweenScreen, _transformRootUI, false);
 			_screenChangingNow = true;
 			betweenScreen.OnBetween = () =>
 			{

@@ -88,7 +88,7 @@ namespace Velterel.View.Components
       EndDrag();
     }
 
-    public bool IsInteractible()
+    public bool IsInteractable()
     {
       return _isInteractable;
     }

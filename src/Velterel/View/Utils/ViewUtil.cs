@@ -20,7 +20,7 @@ namespace Velterel.View.Utils
       return armature;
     }
 
-    public static T Instantinate<T>(string prefabPath, Transform parent, bool setAsFirstSibling) where T : Component
+    public static T Instantiate<T>(string prefabPath, Transform parent, bool setAsFirstSibling) where T : Component
     {
       T instance = Object.Instantiate(Resources.Load<T>(prefabPath));
       instance.transform.SetParent(parent, false);
