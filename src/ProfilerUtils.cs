@@ -3,20 +3,20 @@ using System.Diagnostics;
 
 public class ProfilerUtils
 {
-    private static Dictionary<string, Stopwatch> list = new Dictionary<string, Stopwatch>();
+    private static Dictionary<string, Stopwatch> stopwatches = new Dictionary<string, Stopwatch>();
 
     public static void StartProfile(string key)
     {
-        list[key] = new Stopwatch();
-        list[key].Start();
+        stopwatches[key] = new Stopwatch();
+        stopwatches[key].Start();
     }
 
     public static void StopProfile(string key)
     {
-        if (!list.ContainsKey(key))
+        if (!stopwatches.ContainsKey(key))
             return;
-        list[key].Stop();
-        System.TimeSpan ts = list[key].Elapsed;
+        stopwatches[key].Stop();
+        System.TimeSpan ts = stopwatches[key].Elapsed;
         string elapsedTime = string.Format(
             "{0:00}:{1:00}:{2:00}.{3:00}",
             ts.Hours,
@@ -24,15 +24,12 @@ public class ProfilerUtils
             ts.Seconds,
             ts.Milliseconds
         );
-        string color = "PROFILE";
-
-        UnityEngine.Debug.Log(color + " - #" + key + " " + ts.TotalMilliseconds + " | " + elapsedTime);
-        list.Remove(key);
+        UnityEngine.Debug.Log("PROFILE - #" + key + " " + ts.TotalMilliseconds + " | " + elapsedTime);
+        stopwatches.Remove(key);
     }
 
     public static void Log(string data, int flag = 0)
     {
-        string color = "#ABC_Song";
-        UnityEngine.Debug.Log(color + " | " + data);
+        UnityEngine.Debug.Log("#ABC_Song | " + data);
     }
 }

@@ -11,7 +11,7 @@ namespace Velterel.Constants
         {
             get
             {
-                return ((float)Screen.width / (float)Screen.height) * ViewHeight;
+                return ((float)Screen.width / Screen.height) * ViewHeight;
             }
         }
 
@@ -30,7 +30,7 @@ namespace Velterel.Constants
         {
             get
             {
-                return (2 * Camera.main.orthographicSize) / (float)Camera.main.pixelHeight;
+                return (2 * Camera.main.orthographicSize) / Camera.main.pixelHeight;
             }
         }
     }

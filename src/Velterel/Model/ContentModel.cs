@@ -85,7 +85,7 @@ namespace Velterel.Model
         {
             _opportunities.ForEach(o =>
             {
-                bool inc = o.StoreUrl.Equals(AbctLink) ||
+                bool isKnownApp = o.StoreUrl.Equals(AbctLink) ||
                         	o.StoreUrl.Equals(AwesomePark123Link) ||
                         	o.StoreUrl.Equals(KCWLink) ||
                             o.StoreUrl.Equals(FirstWordsLink) ||
@@ -102,7 +102,7 @@ namespace Velterel.Model
                 }
                 else
                 {
-                    o.UpdateLastOpened(inc ? "1" : "0");
+                    o.UpdateLastOpened(isKnownApp ? "1" : "0");
                     _openedUrls.RemoveAll(u => u.Equals(o.StoreUrl));
                 }
             });

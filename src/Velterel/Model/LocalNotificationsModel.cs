@@ -80,7 +80,7 @@ namespace Velterel.Model
 		public List<string> CycleBanners { get; private set; }
 		public int CycleIndex { get; set; }
 		
-		#region INotificationsModel
+		#region ILocalNotificationsModel
 		
 		void ILocalNotificationsModel.Load ()
 		{
@@ -97,9 +97,9 @@ namespace Velterel.Model
 			NextWednesdayOfferYear = PlayerPrefs.GetInt (NextWednesdayOfferYearKey, 9999);
 			
 
-			bool is_wednesday = System.DateTime.Now.DayOfWeek == DayOfWeek.Tuesday || System.DateTime.Now.DayOfWeek == DayOfWeek.Wednesday || System.DateTime.Now.DayOfWeek == DayOfWeek.Thursday;
+			bool isMidweek = System.DateTime.Now.DayOfWeek == DayOfWeek.Tuesday || System.DateTime.Now.DayOfWeek == DayOfWeek.Wednesday || System.DateTime.Now.DayOfWeek == DayOfWeek.Thursday;
 			_retensionsWereSent = PlayerPrefs.GetInt(RetensionsSendedKey, 0) == 1;
-			NeedToSendOffering7Days = PlayerPrefs.GetInt(NeedSendOffering7DaysKey, is_wednesday ? 1 : 0) == 1;
+			NeedToSendOffering7Days = PlayerPrefs.GetInt(NeedSendOffering7DaysKey, isMidweek ? 1 : 0) == 1;
 			AppEnteredTimes = PlayerPrefs.GetInt (AppEnteredTimesKey, 0);
 			AppEnteredTimes = AppEnteredTimes + 1;
 			ABCSongVideoTimes = PlayerPrefs.GetInt (ABCSongVideoTimesKey, 0);
@@ -130,7 +130,6 @@ namespace Velterel.Model
 		
 		LocalNotificationImplementation ILocalNotificationsModel.GetActiveNotification (string notificationType)
 		{
-			LocalNotificationImplementation requiredNotification = null;
 			for (int i = 0; i < _activeNotifications.Count; i++) 
 			{
 				if (_activeNotifications [i].Description == notificationType ) 
@@ -138,7 +137,7 @@ namespace Velterel.Model
 					return _activeNotifications [i];
 				}
 			}
-			return requiredNotification;
+			return null;
 		}
 		
 		void ILocalNotificationsModel.MarkRetentionsAsSent ()
@@ -227,17 +226,17 @@ namespace Velterel.Model
 		
 		void ILocalNotificationsModel.UpdateCycleOffersDates()
 		{
-			System.DateTime weekendOfferDate = (this as ILocalNotificationsModel).GetNotificationDate(OfferingEverySaturday);
-			NextSaturdayOfferDay = weekendOfferDate.DayOfYear;
-			NextSaturdayOfferYear = weekendOfferDate.Year;
+			System.DateTime offerDate = (this as ILocalNotificationsModel).GetNotificationDate(OfferingEverySaturday);
+			NextSaturdayOfferDay = offerDate.DayOfYear;
+			NextSaturdayOfferYear = offerDate.Year;
 			
-			weekendOfferDate = (this as ILocalNotificationsModel).GetNotificationDate(Offering7Days);
-			Next7DaysOfferDay = weekendOfferDate.DayOfYear;
-			Next7DaysOfferYear = weekendOfferDate.Year;
+			offerDate = (this as ILocalNotificationsModel).GetNotificationDate(Offering7Days);
+			Next7DaysOfferDay = offerDate.DayOfYear;
+			Next7DaysOfferYear = offerDate.Year;
 			
-			weekendOfferDate = (this as ILocalNotificationsModel).GetNotificationDate(OfferingEveryWednesday);
-			NextWednesdayOfferDay = weekendOfferDate.DayOfYear;
-			NextWednesdayOfferYear = weekendOfferDate.Year;
+			offerDate = (this as ILocalNotificationsModel).GetNotificationDate(OfferingEveryWednesday);
+			NextWednesdayOfferDay = offerDate.DayOfYear;
+			NextWednesdayOfferYear = offerDate.Year;
 		}
 		
 		#endregion

@@ -44,7 +44,7 @@ namespace Velterel.Model
 		static public string GetLanguageLocaleName( LocalizationLanguage language )
 		{
 			string language_name = language == LocalizationLanguage.English_UK ? "English_UK" : (language == LocalizationLanguage.English_US ? "English_US" : (language == LocalizationLanguage.SpanishLatam) ? "SpanishLatam" : language.ToString());
-			return GetStringFor(language_name.ToString());
+			return GetStringFor(language_name);
 		}
 		
 		static public string GetLanguageCode ( LocalizationLanguage language ) 
@@ -137,8 +137,8 @@ namespace Velterel.Model
 			else
 			{
 				
-				TextAsset textAssets = (TextAsset) Resources.Load (CommonPathes.Localization);
-				data = textAssets.ToString();
+				TextAsset textAsset = (TextAsset) Resources.Load (CommonPathes.Localization);
+				data = textAsset.ToString();
 			}				
 			LoadLocalization (data);
 		}
@@ -146,22 +146,22 @@ namespace Velterel.Model
 		private void LoadLocalization (string data)
 		{
 			var r = new StringReader (data);
-            var j = Json.Deserialize(r) as Dictionary<string, object>;
-			var localization = j["localization"] as List<object>;
+            var root = Json.Deserialize(r) as Dictionary<string, object>;
+			var localization = root["localization"] as List<object>;
 			
 			for (var i = 0; i < localization.Count; i++) 
 			{
-				var translate = localization[i] as Dictionary<string, object>;
-				var id = translate["id"].ToString();
+				var entry = localization[i] as Dictionary<string, object>;
+				var id = entry["id"].ToString();
 				id = id.Length < 50 ? id : id.Substring (0, 50);
 				LocalizationsByIds[id] = new Dictionary<LocalizationLanguage, string>();
 				
-				for (var j_language = 1; j_language < NumLanguages; j_language++ ) 
+				for (var languageIndex = (int)LocalizationLanguage.English_US; languageIndex < NumLanguages; languageIndex++ ) 
 				{
-					LocalizationLanguage l = (LocalizationLanguage)j_language;
-					string lang_code = GetJsonCodeFor(l);
-					string translation = translate.ContainsKey(lang_code) ? translate[lang_code].ToString() : translate["id"].ToString();
-					LocalizationsByIds[id][l] = translation;	
+					LocalizationLanguage language = (LocalizationLanguage)languageIndex;
+					string lang_code = GetJsonCodeFor(language);
+					string translation = entry.ContainsKey(lang_code) ? entry[lang_code].ToString() : entry["id"].ToString();
+					LocalizationsByIds[id][language] = translation;	
 				}
 			}
 		}
@@ -175,7 +175,7 @@ namespace Velterel.Model
         
 		void ILocalizationModel.Init ()
 		{
-			LocalizationLanguage language = (LocalizationLanguage)PlayerPrefs.GetInt (LanguageKey, 0);
+			LocalizationLanguage language = (LocalizationLanguage)PlayerPrefs.GetInt (LanguageKey, (int)LocalizationLanguage.Unknown);
 			LoadLocalization ();
 			InitCurrentLanguage (language);
 		}

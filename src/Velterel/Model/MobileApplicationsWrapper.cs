@@ -21,28 +21,28 @@ namespace Velterel.Model
             AndroidJavaClass unity = null;
             AndroidJavaObject currentActivity = null;
             AndroidJavaObject launchIntent = null;
-            AndroidJavaObject appManager = null;
+            AndroidJavaObject packageManager = null;
 
             try
             {
                 unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
                 currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
-                appManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
-                launchIntent = appManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", bundleId);
+                packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
+                launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", bundleId);
             }
             catch (Exception)
             {
                 return false;
             }
 
-            if (currentActivity != null && unity != null && appManager != null && launchIntent != null)
+            if (currentActivity != null && unity != null && packageManager != null && launchIntent != null)
             {
                 if (!checkWithoutLaunch)
                     currentActivity.Call("startActivity", launchIntent);
 
                 unity.Dispose();
                 currentActivity.Dispose();
-                appManager.Dispose();
+                packageManager.Dispose();
                 launchIntent.Dispose();
 
                 return true;

@@ -7,14 +7,14 @@ namespace Velterel.Model
 		public static string GetCurrentLanguageCulture()
 		{
 			string culture = string.Empty;
-			AndroidJavaClass localNotificationS;
-			localNotificationS = new AndroidJavaClass("com.cylavik.velterelpushdev.LocalNotify");
+			AndroidJavaClass localNotify;
+			localNotify = new AndroidJavaClass("com.cylavik.velterelpushdev.LocalNotify");
             
-			if (localNotificationS != null)
+			if (localNotify != null)
 			{
-				localNotificationS.CallStatic ("SetCurrentLocale");
-				culture = localNotificationS.GetStatic<string>("currentLocaleName");
-				localNotificationS.Dispose();
+				localNotify.CallStatic ("SetCurrentLocale");
+				culture = localNotify.GetStatic<string>("currentLocaleName");
+				localNotify.Dispose();
 			}
             
 			return culture;

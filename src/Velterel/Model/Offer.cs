@@ -88,14 +88,14 @@ namespace Velterel.Model
         }
 
         public void Update(string version, string imageVersion, string imageUrl,
-          string top, string bottom, string rate, string storeUrl, string bundleId)
+          string top, string bottom, string rating, string storeUrl, string bundleId)
         {
             Version = version;
             ImageVersion = imageVersion;
             ImageUrl = imageUrl;
             Top = top;
             Bottom = bottom;
-			Rating = rate;
+			Rating = rating;
             StoreUrl = storeUrl;
 			BundleId = bundleId;
         }

@@ -102,10 +102,10 @@ namespace Velterel.Model
             {
                 if (LastOpenedVersion.Equals("1") || LastOpenedVersion.Equals("0"))
                     return 0;
-                int a = int.Parse(Version);
-                int b = int.Parse(LastOpenedVersion);
+                int version = int.Parse(Version);
+                int lastOpenedVersion = int.Parse(LastOpenedVersion);
 
-                return a - b;
+                return version - lastOpenedVersion;
             }
         }
 

@@ -11,17 +11,17 @@ namespace Velterel.Service {
 		private const string LargeIcon = "large_icon";
 		private const string Banner = "banner_";
 
-		private const string xxhdpiSufix = "_xxhdpi";
-		private const string xhdpiSufix = "_xhdpi";
-		private const string hdpiSufix = "_hdpi";
-		private const string mdpiSufix = "_mdpi";
-		private const string ldpiSufix = "_ldpi";
+		private const string xxhdpiSuffix = "_xxhdpi";
+		private const string xhdpiSuffix = "_xhdpi";
+		private const string hdpiSuffix = "_hdpi";
+		private const string mdpiSuffix = "_mdpi";
+		private const string ldpiSuffix = "_ldpi";
 
 		#endregion
 
 		private static LocalNotificationsService Instance;
 
-		private List<Velterel.Model.LocalNotificationsModel.NotificationAndDateTime> _list;
+		private List<Velterel.Model.LocalNotificationsModel.NotificationAndDateTime> _cycleNotifications;
 
 		public LocalNotificationsService() {
 			Instance = this;
@@ -120,20 +120,20 @@ namespace Velterel.Service {
 		}
 
 		private void ReSendCyclesImpl() {
-			_list = new List<Velterel.Model.LocalNotificationsModel.NotificationAndDateTime> {
+			_cycleNotifications = new List<Velterel.Model.LocalNotificationsModel.NotificationAndDateTime> {
 				new Velterel.Model.LocalNotificationsModel.NotificationAndDateTime("OfferingEverySaturday", LocalNotificationsModel.GetNotificationDate("OfferingEverySaturday")),
 				new Velterel.Model.LocalNotificationsModel.NotificationAndDateTime("OfferingEveryWednesday", LocalNotificationsModel.GetNotificationDate("OfferingEveryWednesday"))
 			};
 
 			if (LocalNotificationsModel.NeedToSendOffering7Days) {
-				_list.Add(new Velterel.Model.LocalNotificationsModel.NotificationAndDateTime("Offering7Days", LocalNotificationsModel.GetNotificationDate("Offering7Days")));
+				_cycleNotifications.Add(new Velterel.Model.LocalNotificationsModel.NotificationAndDateTime("Offering7Days", LocalNotificationsModel.GetNotificationDate("Offering7Days")));
 			}
 
-			_list.Sort(Velterel.Model.LocalNotificationsModel.NotificationAndDateTime.Compare);
+			_cycleNotifications.Sort(Velterel.Model.LocalNotificationsModel.NotificationAndDateTime.Compare);
 
-			var offering7Notification = LocalNotificationsModel.GetActiveNotification("OfferingEverySaturday");
-			if (offering7Notification != null) {
-				CancelNotification(offering7Notification);
+			var offeringEverySaturdayNotification = LocalNotificationsModel.GetActiveNotification("OfferingEverySaturday");
+			if (offeringEverySaturdayNotification != null) {
+				CancelNotification(offeringEverySaturdayNotification);
 			}
 
 			DelayCallManager.Instance.DelayMethodCall(CancelOffering7Days, 0.5f);
@@ -148,9 +148,9 @@ namespace Velterel.Service {
 		}
 
 		private void CancelOffering4Days() {
-			var offering1DayNotification = LocalNotificationsModel.GetActiveNotification("Offering4Days");
-			if (offering1DayNotification != null) {
-				CancelNotification(offering1DayNotification);
+			var offering4DaysNotification = LocalNotificationsModel.GetActiveNotification("Offering4Days");
+			if (offering4DaysNotification != null) {
+				CancelNotification(offering4DaysNotification);
 			}
 		}
 
@@ -163,9 +163,9 @@ namespace Velterel.Service {
 		}
 
 		private void CancelOfferingEveryWednesday() {
-			var offeringWeNotification = LocalNotificationsModel.GetActiveNotification("OfferingEveryWednesday");
-			if (offeringWeNotification != null) {
-				CancelNotification(offeringWeNotification);
+			var offeringEveryWednesdayNotification = LocalNotificationsModel.GetActiveNotification("OfferingEveryWednesday");
+			if (offeringEveryWednesdayNotification != null) {
+				CancelNotification(offeringEveryWednesdayNotification);
 			}
 			if (LocalNotificationsModel.CycleMessages.Count > 0) {
 				DelayCallManager.Instance.DelayMethodCall(SendFirstCycle, 0.5f);
@@ -173,27 +173,27 @@ namespace Velterel.Service {
 		}
 		
 		private void SendFirstCycle() {
-			ProcessNotification(_list[0].DateTime,
+			ProcessNotification(_cycleNotifications[0].DateTime,
 				LocalNotificationsModel.CycleMessages[LocalNotificationsModel.CycleIndex],
-				_list[0].Key,
+				_cycleNotifications[0].Key,
 				LocalNotificationsModel.CycleBanners[LocalNotificationsModel.CycleIndex]);	
 			DelayCallManager.Instance.DelayMethodCall(SendSecondCycle, 0.5f);
 		}
 		
 		private void SendSecondCycle() {
-			ProcessNotification(_list[1].DateTime,
+			ProcessNotification(_cycleNotifications[1].DateTime,
 				LocalNotificationsModel.CycleMessages[(LocalNotificationsModel.CycleIndex + 1) % LocalNotificationsModel.CycleMessages.Count],
-				_list[1].Key,
+				_cycleNotifications[1].Key,
 				LocalNotificationsModel.CycleBanners[(LocalNotificationsModel.CycleIndex + 1) % LocalNotificationsModel.CycleMessages.Count]);
-			if (_list.Count == 3) {
+			if (_cycleNotifications.Count == 3) {
 				DelayCallManager.Instance.DelayMethodCall(SendThirdCycle, 0.5f);
 			}
 		}
 		
 		private void SendThirdCycle() {
-			ProcessNotification(_list[2].DateTime,
+			ProcessNotification(_cycleNotifications[2].DateTime,
 				LocalNotificationsModel.CycleMessages[(LocalNotificationsModel.CycleIndex + 2) % LocalNotificationsModel.CycleMessages.Count],
-				_list[2].Key,
+				_cycleNotifications[2].Key,
 				LocalNotificationsModel.CycleBanners[(LocalNotificationsModel.CycleIndex + 2) % LocalNotificationsModel.CycleMessages.Count]);
 		}
 
@@ -247,8 +247,7 @@ namespace Velterel.Service {
 		}
 
 		private void SendAndroidNotification(DateTime notificationTime, string message, string extraData, string banner = "banner") {
-			int notificationId = -1;
-			notificationId = LocalNotificationManager.Instance.CreateNotification(GetAppTitle(), message, notificationTime - DateTime.Now, banner);
+			int notificationId = LocalNotificationManager.Instance.CreateNotification(GetAppTitle(), message, notificationTime - DateTime.Now, banner);
 
 			ProfilerUtils.Log("SendAndroidNotification. ID: " + notificationId);
 			LocalNotificationsModel.AddActiveNotification(new LocalNotificationImplementation(notificationId.ToString(), extraData));

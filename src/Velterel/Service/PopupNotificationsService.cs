@@ -91,8 +91,7 @@ namespace Velterel.Service {
 			_appCycle.Clear();
 			var savedString = PlayerPrefs.GetString(AppCycleKey, string.Empty);
 			if (!string.IsNullOrEmpty(savedString)) {
-				TextReader appCycleReader = new StringReader(savedString);
-				var savedList = Json.Deserialize(appCycleReader) as List<object>;
+				var savedList = Json.Deserialize(new StringReader(savedString)) as List<object>;
 				for (int i = 0; i < savedList.Count; i++) {
 					_appCycle.Add((string)savedList[i]);
 				}
@@ -186,17 +185,17 @@ namespace Velterel.Service {
 					LocalNotificationsModel.Save();
 					LocalNotificationsService.ReSendCycles();
 				} else if (!ContentModel.IsUrlOpened("https://play.google.com/store/apps/details?id=com.velterel.abct")) {
-					var abcOffer = ContentModel.GetOfferByUrl("https://play.google.com/store/apps/details?id=com.velterel.abct");
-					if (abcOffer != null) {
+					var abctOffer = ContentModel.GetOfferByUrl("https://play.google.com/store/apps/details?id=com.velterel.abct");
+					if (abctOffer != null) {
 						if (currentTime > LocalNotificationsModel.GetNotificationDate("Offering4Days")) {
 							if (!_offer4DaysWasOpened) {
-								PopupSystem.Instance.Show(PopupType.CrossAppOffer, abcOffer, null, true);
+								PopupSystem.Instance.Show(PopupType.CrossAppOffer, abctOffer, null, true);
 								_offer4DaysWasOpened = true;
 								PlayerPrefs.SetInt(Offer4DaysWasOpenedKey, 1);
 								PlayerPrefs.Save();
 							}
 						} else if (currentTime > LocalNotificationsModel.GetNotificationDate("Offering1Day") && !_offer1DayWasOpened) {
-							PopupSystem.Instance.Show(PopupType.CrossAppOffer, abcOffer, null, true);
+							PopupSystem.Instance.Show(PopupType.CrossAppOffer, abctOffer, null, true);
 							_offer1DayWasOpened = true;
 							PlayerPrefs.SetInt(Offer1DayWasOpenedKey, 1);
 							PlayerPrefs.Save();
