@@ -19,8 +19,8 @@ namespace Velterel.View
     {
       _loadingParams.backgroundColor = Constants.Colors.GameCoverBackgroundColor;
       _loadingParams.loaderColor = Constants.Colors.GameCoverLoaderColor;
-      _loadingParams.duration = 3.0f;
-      _loadingParams.delay = 1.5f;
+      _loadingParams.duration = Constants.Config.GameCoverDuration;
+      _loadingParams.delay = Constants.Config.GameCoverDelay;
       _loadingParams.finishOnTap = true;
     }
 

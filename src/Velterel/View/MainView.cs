@@ -19,10 +19,10 @@ namespace Velterel.View
 
 		}
 
-		public void Init(Transform transfromRoot, Transform transfromRootUI)
+		public void Init(Transform transformRoot, Transform transformRootUI)
 		{
-			_transformRoot = transfromRoot;
-			_transformRootUI = transfromRootUI;
+			_transformRoot = transformRoot;
+			_transformRootUI = transformRootUI;
 
 			SoundService.PlaySound("MainMenu", SoundService.SoundType.Music, -1, false);
 		}

@@ -82,8 +82,8 @@ namespace Velterel.View
 
 		private void InitSpaces()
 		{
-			var rectTransfrom = transform as RectTransform;
-			int width = (int)rectTransfrom.rect.width;
+			var rectTransform = transform as RectTransform;
+			int width = (int)rectTransform.rect.width;
 			const int offerWidth = 1150;
 			const int spacing = 105;
 			int space = (width - offerWidth) / 2 - spacing;
@@ -94,11 +94,11 @@ namespace Velterel.View
 
 		private void AddOffers()
 		{
-			OfferItem offerItem = Resources.Load<OfferItem>(UIPrefabPathes.OfferItem);
+			OfferItem offerItemPrefab = Resources.Load<OfferItem>(UIPrefabPathes.OfferItem);
 			Offer[] offers = ContentModel.GetOffers();
 			for(int i = 0; i < offers.Length; i++)
 			{
-				OfferItem itemInstance = Instantiate(offerItem);
+				OfferItem itemInstance = Instantiate(offerItemPrefab);
 				itemInstance.Init(offers[i]);
 				itemInstance.gameObject.transform.SetParent(_itemsContainer, false);
 			}

@@ -48,7 +48,7 @@ namespace Velterel.View
 
 			InitItems();
 
-			StartCoroutine(StartCoroutine());
+			StartCoroutine(ShowInCoroutine());
 		}
 
 		protected override void Start()
@@ -162,7 +162,7 @@ namespace Velterel.View
 			}
 		}
 
-		private IEnumerator StartCoroutine()
+		private IEnumerator ShowInCoroutine()
 		{
 			var paperY = _paper.localPosition.y;
 			var davidY = _david.localPosition.y;

@@ -222,10 +222,10 @@ namespace Velterel.View.Components
       Vector3 delta = new Vector2(touchPosition.x - _lastTouchPosition.x, 0.0f);
       _lastTouchPosition = touchPosition;
 
-      float abs = Mathf.Abs(CalculateOffset().x);
-      if (abs > 0.0f)
+      float overshoot = Mathf.Abs(CalculateOffset().x);
+      if (overshoot > 0.0f)
       {
-        delta *= Mathf.Clamp(1.0f - abs/ViewValues.ViewWidth, 0.0f, 1.0f);
+        delta *= Mathf.Clamp(1.0f - overshoot/ViewValues.ViewWidth, 0.0f, 1.0f);
       }
 
       if (delta.magnitude >= 1.0f)
@@ -245,14 +245,14 @@ namespace Velterel.View.Components
     private Vector2 CalculateOffset()
     {
       Vector2 offset = Vector2.zero;
-      float delta = _transformContent.localPosition.x;
-      if (delta < _xMin)
+      float contentX = _transformContent.localPosition.x;
+      if (contentX < _xMin)
       {
-        offset.x = _xMin - delta;
+        offset.x = _xMin - contentX;
       }
-      else if (delta > _xMax)
+      else if (contentX > _xMax)
       {
-        offset.x = _xMax - delta;
+        offset.x = _xMax - contentX;
       }
 
       return offset;

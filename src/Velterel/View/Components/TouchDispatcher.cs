@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Velterel.Constants;
 using Velterel.Utils;
 using UnityEngine;
 
@@ -54,7 +55,7 @@ namespace Velterel.View.Components
         {
           Vector2 position = TouchUtil.GetTouchPosition(_fingerId);
           Vector2 delta = position - _startTouchPosition;
-          if (delta.magnitude > Screen.width * 0.02f)
+          if (delta.magnitude > Screen.width * Config.InterpretedAsDragFactor)
           {
             _swipeDirection =
               Mathf.Abs(delta.x) >= Mathf.Abs(delta.y)

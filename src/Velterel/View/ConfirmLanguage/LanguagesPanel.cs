@@ -35,8 +35,8 @@ namespace Velterel.View.ConfirmLanguage
 
         public void OnScrollValueChanged()
 		{
-			int closesIndex = 0;
-			float minHPos = float.MaxValue;
+			int closestIndex = 0;
+			float minDistance = float.MaxValue;
 			
 			if (_currentIndex >= 0 && Mathf.Abs(_scrollRect.velocity.x) < 500f)
 				return;
@@ -47,17 +47,17 @@ namespace Velterel.View.ConfirmLanguage
 				
 				float normalizedContentPosition = (flagX - _viewportWidth / 2f) / (_contentWidth - _viewportWidth);
 				
-				float abs = Mathf.Abs(_scrollRect.horizontalNormalizedPosition - normalizedContentPosition);
-				if(abs < minHPos)
+				float distance = Mathf.Abs(_scrollRect.horizontalNormalizedPosition - normalizedContentPosition);
+				if(distance < minDistance)
 				{
-					minHPos = abs;
-					closesIndex = i;
+					minDistance = distance;
+					closestIndex = i;
 				}
 			}
 			
-			if((closesIndex + 1) != (int)_languageSelected)
+			if((closestIndex + 1) != (int)_languageSelected)
 			{
-				SelectLanguage((LocalizationLanguage)(closesIndex + 1));
+				SelectLanguage((LocalizationLanguage)(closestIndex + 1));
 			}
 		}
 

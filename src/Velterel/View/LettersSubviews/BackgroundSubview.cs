@@ -28,8 +28,8 @@ namespace Velterel.View.LettersSubviews
 
             MeshUtil.ApplyFor(mesh, metaMesh);
 
-            GameObject backgroungObject = ViewUtil.CreateSimpleMesh("Background", mesh);
-            backgroungObject.transform.SetParent(gameObject.transform, false);
+            GameObject backgroundObject = ViewUtil.CreateSimpleMesh("Background", mesh);
+            backgroundObject.transform.SetParent(gameObject.transform, false);
         }
 
         void AddStripes(MeshUtil.MetaMesh metaMesh)

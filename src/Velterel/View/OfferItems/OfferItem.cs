@@ -106,8 +106,7 @@ namespace Velterel.View.OfferItems
 			if (string.IsNullOrEmpty(www.error))
 			{
 				_texture = www.texture;
-				var sprite = Sprite.Create(_texture, SpriteRect, SpritePivot);
-				_image.sprite = sprite;
+				_image.sprite = Sprite.Create(_texture, SpriteRect, SpritePivot);
 			}
 			www.Dispose();
 		}

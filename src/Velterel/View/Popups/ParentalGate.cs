@@ -149,25 +149,25 @@ namespace Velterel.View.Popups
 		
 		void UpdateTexts(int rightAnswers)
 		{
-			string t = string.Empty;
+			string questText = string.Empty;
 			for(int i = 0; i < _requiredNumbers.Length; i ++)
 			{
-				string tt = GetTextForNumber (_requiredNumbers [i]);
+				string numberText = GetTextForNumber (_requiredNumbers [i]);
 				
 				if(i < rightAnswers)
 				{
-					tt = "<color=#FEB940>" + tt + "</color>";
+					numberText = "<color=#FEB940>" + numberText + "</color>";
 				}
 
 				if(i < 2)
 				{
-					tt += ", ";
+					numberText += ", ";
 				}
 									
-				t += tt;
+				questText += numberText;
 			}
 			
-			_questText.text = t;
+			_questText.text = questText;
 		}
 
 		void ResetToggles()

@@ -574,11 +574,11 @@ namespace Velterel.View.Utils
 		#endregion
 
 		public static void ChangeCircleVertices(List<Vector3> vertices, int verticesOffset, int verticesCount,
-			Vector3 zeroVertice, Vector3 circleCenter, float radius, float startAngle = 0, float endAngle = 360)
+			Vector3 firstVertex, Vector3 circleCenter, float radius, float startAngle = 0, float endAngle = 360)
 		{
-			int bondsCount = verticesCount - 2;
-			vertices[verticesOffset] = zeroVertice;
-			float angleStep = Mathf.Abs((endAngle - startAngle) / bondsCount);
+			int segmentsCount = verticesCount - 2;
+			vertices[verticesOffset] = firstVertex;
+			float angleStep = Mathf.Abs((endAngle - startAngle) / segmentsCount);
 			startAngle = Mathf.Min(startAngle, endAngle);
 			for (int i = 1; i < verticesCount; i++)
 			{
@@ -586,7 +586,7 @@ namespace Velterel.View.Utils
 				float currAngleRad = currAngle * Mathf.Deg2Rad;
 				float x = -radius * Mathf.Sin(currAngleRad) + circleCenter.x;
 				float y = radius * Mathf.Cos(currAngleRad) + circleCenter.y;
-				vertices[verticesOffset + i] = new Vector3(x, y, zeroVertice.z);
+				vertices[verticesOffset + i] = new Vector3(x, y, firstVertex.z);
 			}
 		}
 
