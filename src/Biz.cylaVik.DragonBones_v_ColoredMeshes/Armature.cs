@@ -50,16 +50,16 @@ namespace Biz.cylaVik.DragonBones_v_ColoredMeshes
         public void PauseColorChanging()
         {
 			UpdateColors = false;
-			ChildArmatures.ForEach ((arm) => {
-				arm.PauseColorChanging ();
+			ChildArmatures.ForEach ((childArmature) => {
+				childArmature.PauseColorChanging ();
 			});
 		}
 
 		public void ResumeColorChanging()
 		{
 			UpdateColors = true;
-			ChildArmatures.ForEach((arm) => {
-				arm.ResumeColorChanging();
+			ChildArmatures.ForEach((childArmature) => {
+				childArmature.ResumeColorChanging();
 			});
 		}
 
@@ -172,10 +172,10 @@ namespace Biz.cylaVik.DragonBones_v_ColoredMeshes
 			_worldBounds.SetMinMax(min, max);
 
 			var bottomLeftPoint = Display.UnityTransform.worldToLocalMatrix.MultiplyPoint(_worldBounds.min);
-			var upHigherPoint   = Display.UnityTransform.worldToLocalMatrix.MultiplyPoint(_worldBounds.max);
+			var topRightPoint   = Display.UnityTransform.worldToLocalMatrix.MultiplyPoint(_worldBounds.max);
 
 			_localBounds = new Bounds();
-			_localBounds.SetMinMax(bottomLeftPoint, upHigherPoint);
+			_localBounds.SetMinMax(bottomLeftPoint, topRightPoint);
 		}
 
 		public Bone GetBone(string boneName)

@@ -30,12 +30,12 @@ namespace Biz.cylaVik.DragonBones_v_ColoredMeshes
             {
                 return false;
             }
-            DBObject DBObject = child;
-            while( (DBObject != this) && (DBObject != null) )
+            DBObject ancestor = child;
+            while( (ancestor != this) && (ancestor != null) )
             {
-                DBObject = DBObject.Parent;
+                ancestor = ancestor.Parent;
             }
-            return DBObject == this;
+            return ancestor == this;
         }
 
         public void AddChild(DBObject child)
@@ -47,7 +47,7 @@ namespace Biz.cylaVik.DragonBones_v_ColoredMeshes
         {
 			if (frame != null)
 			{
-				int lastAnimationPose = animationState.GetMixingTransform(Name);
+				int mixingType = animationState.GetMixingTransform(Name);
 
 				if (frame.Action != null)
 				{
@@ -68,8 +68,7 @@ namespace Biz.cylaVik.DragonBones_v_ColoredMeshes
 
 				if (frame is TransformFrame)
 				{
-					bool visible = (frame as TransformFrame).Visible;
-					ChangeVisibility(visible);
+					ChangeVisibility((frame as TransformFrame).Visible);
 				}
 			}
         }

@@ -30,15 +30,15 @@ namespace UnityEngine
             pendingScene = -1;
         }
 
-        static MethodInfo Find(Type type, string name, int args)
+        static MethodInfo Find(Type type, string name, int parameterCount)
         {
-            var key = (type, name, args);
+            var key = (type, name, parameterCount);
             MethodInfo found;
             if (!methods.TryGetValue(key, out found))
             {
                 const BindingFlags Flags = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
                 for (var t = type; found == null && t != typeof(Behaviour); t = t.BaseType)
-                    found = Array.Find(t.GetMethods(Flags), m => m.Name == name && m.GetParameters().Length == args);
+                    found = Array.Find(t.GetMethods(Flags), m => m.Name == name && m.GetParameters().Length == parameterCount);
                 methods[key] = found;
             }
             return found;

@@ -136,9 +136,9 @@ namespace UnityEngine
             sb.Append(' ', depth * 2).Append(t.name);
             foreach (var c in t.gameObject.components)
             {
-                var text = c.GetType().GetProperty("text", BindingFlags.Public | BindingFlags.Instance);
-                if (text != null && text.PropertyType == typeof(string))
-                    sb.Append(" \"").Append(text.GetValue(c)).Append('"');
+                var textProperty = c.GetType().GetProperty("text", BindingFlags.Public | BindingFlags.Instance);
+                if (textProperty != null && textProperty.PropertyType == typeof(string))
+                    sb.Append(" \"").Append(textProperty.GetValue(c)).Append('"');
             }
             sb.AppendLine();
             foreach (var child in t.children)

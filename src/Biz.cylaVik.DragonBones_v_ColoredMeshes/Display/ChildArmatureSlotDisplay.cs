@@ -44,8 +44,7 @@ namespace Biz.cylaVik.DragonBones_v_ColoredMeshes.Display
 
         UnityEngine.Bounds ISlotDisplay.GetWorldBounds()
         {
-            var armatureBounds = _armature.GetWorldBounds();
-            return armatureBounds;
+            return _armature.GetWorldBounds();
         }
 
         void ISlotDisplay.AddMeshColliders()

@@ -34,8 +34,7 @@ namespace Biz.cylaVik.DragonBones_v_ColoredMeshes.Display
             float pivotY
             )
         {
-            var textureAtlasData = textureAtlas.AtlasData;
-            var textureData = textureAtlasData.GetTextureData(fullName);
+            var textureData = textureAtlas.AtlasData.GetTextureData(fullName);
 
             var GO = new GameObject();
             GO.name = fullName;
